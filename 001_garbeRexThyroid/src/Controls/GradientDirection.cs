@@ -1,0 +1,9 @@
+using Xamarin.Forms;
+
+namespace garbeRex.Thyroid.Controls
+{
+    public enum GradientDirection
+    {
+        LeftToRightDiagonal, RigthToLeftDiagonal, Horizontal, Vertical
+    }
+}

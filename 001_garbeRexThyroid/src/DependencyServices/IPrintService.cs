@@ -1,0 +1,7 @@
+namespace garbeRex.Thyroid.DependencyServices
+{
+    public interface IPrintService
+    {
+        void Print(string filePath);
+    }
+}

@@ -1,0 +1,9 @@
+using Newtonsoft.Json;
+
+namespace garbeRex.Thyroid.Models
+{
+    public enum NoduleSide
+    {
+        Right, Left
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace garbeRex.Thyroid.Services
+{
+    public interface IDateTimeProvider
+    {
+        DateTime Now { get; }        
+    }
+}

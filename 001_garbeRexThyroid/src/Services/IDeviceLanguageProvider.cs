@@ -1,0 +1,10 @@
+using Xamarin.Essentials;
+using Xamarin.Forms;
+
+namespace garbeRex.Thyroid.Services
+{
+    public interface IDeviceLanguageProvider
+    {
+        string GetTwoLetterCultureCode();
+    }
+}

@@ -1,0 +1,10 @@
+using System.Threading.Tasks;
+
+namespace garbeRex.Thyroid.Services
+{
+    public interface IPermissionsService
+    {
+        Task<bool> CheckIsPhotosPermissionGrantedAsync();
+        Task<bool> RequestPhotosPermissionAsync();
+    }
+}

@@ -1,0 +1,8 @@
+namespace garbeRex.Thyroid.Services
+{
+    public interface IPhoneDialerService
+    {
+        void Open(string phoneNumber);
+
+    }
+}

@@ -1,0 +1,9 @@
+using Syncfusion.Licensing;
+
+namespace garbeRex.Thyroid.Services
+{
+    public interface ISyncfusionRegistrationService
+    {
+        void RegisterLicense(string licenseKey);
+    }
+}

@@ -1,0 +1,7 @@
+namespace garbeRex.Thyroid.Services.PdfBuilder.Controls
+{
+    public enum ExtPdfParagraphType
+    {
+        FullPage, RightPageSide, LeftPageSide
+    }
+}
