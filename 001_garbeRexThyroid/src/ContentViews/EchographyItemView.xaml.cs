@@ -13,7 +13,7 @@ namespace garbeRex.Thyroid.ContentViews
 
 		private void ExtendedButton_Clicked(object sender, System.EventArgs e)
 		{
-			Echography echography = BindingContext as Echography;
+			Repository.Models.Echography echography = BindingContext as Repository.Models.Echography;
 			// Toggling IsExpanded shows or hides the action-button row bound to it; the cell must
 			// then be resized or the row stays clipped.
 			echography.IsExpanded = !echography.IsExpanded;

@@ -164,13 +164,4 @@ namespace garbeRex.Thyroid.Controls
             UnderlineColor = _oldUnderlineColor;
         }
     }
-
-    /// <summary>
-    /// This enum chooses which side of the input the hint moves to when text is present.
-    /// </summary>
-    public enum PlaceHolderPositions
-    {
-        Up,
-        Down
-    }
 }

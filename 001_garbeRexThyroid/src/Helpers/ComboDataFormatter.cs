@@ -1,3 +1,4 @@
+using garbeRex.Shared.ExtensionMethods;
 using garbeRex.Thyroid.Repository.Models.ComboData;
 
 namespace garbeRex.Thyroid.Helpers

@@ -47,7 +47,7 @@ namespace garbeRex.Thyroid.Services
             // OperationCanceledException, which the retry path handles.
             var httpClient = new HttpClient()
             {
-                BaseAddress = new Uri("https://api3.example/"),
+                BaseAddress = new Uri(Configs.AppConfig.API_URL),
                 Timeout = TimeSpan.FromSeconds(20),
             };
 

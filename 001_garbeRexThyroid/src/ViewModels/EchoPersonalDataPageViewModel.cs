@@ -5,6 +5,7 @@ using garbeRex.Thyroid.Helpers;
 using garbeRex.Thyroid.Models;
 using garbeRex.Thyroid.Repository;
 using garbeRex.Thyroid.Repository.Models;
+using garbeRex.Thyroid.Repository.Models.Biometric;
 using garbeRex.Thyroid.Repository.Models.ComboData;
 using garbeRex.Thyroid.Services;
 using garbeRex.Thyroid.Views;

@@ -144,10 +144,10 @@ namespace garbeRex.Thyroid.ViewModels
         {
             // Right lobe nodules come first, lowest number first; the left lobe is used only when
             // the right has none.
-            EchographyNodule nextNodule = _echography.Nodules.Where(n => n.NoduleSide == (int)LobeSide.Right).OrderBy(n => n.Number).FirstOrDefault();
+            EchographyNodule nextNodule = _echography.Nodules.Where(n => n.NoduleSide == (int)NoduleSide.Right).OrderBy(n => n.Number).FirstOrDefault();
             if (nextNodule == null)
             {
-                nextNodule = _echography.Nodules.Where(n => n.NoduleSide == (int)LobeSide.Left).OrderBy(n => n.Number).FirstOrDefault();
+                nextNodule = _echography.Nodules.Where(n => n.NoduleSide == (int)NoduleSide.Left).OrderBy(n => n.Number).FirstOrDefault();
             }
 
             return nextNodule;

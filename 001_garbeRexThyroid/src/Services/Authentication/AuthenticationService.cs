@@ -23,7 +23,7 @@ namespace garbeRex.Thyroid.Services.Authentication
             _loggingService = loggingService;
             _httpClient = new HttpClient()
             {
-                BaseAddress = new Uri("https://api.clinic-backend.example/"),
+                BaseAddress = new Uri(Configs.AppConfig.API_URL),
                 Timeout = TimeSpan.FromSeconds(20),
             };
         }

@@ -1,0 +1,18 @@
+using garbeRex.Thyroid.ViewModels;
+using Xamarin.Forms;
+
+namespace garbeRex.Thyroid.Views
+{
+    public partial class HomePage : ContentPage
+    {
+        public HomePage()
+        {
+            InitializeComponent();
+
+            // The page draws its own title over the header image, so the navigation bar is hidden.
+            NavigationPage.SetHasNavigationBar(this, false);
+
+            BindingContext = new HomePageViewModel();
+        }
+    }
+}

@@ -1,0 +1,29 @@
+// Stand-in for Syncfusion's PDF library (Syncfusion.Drawing part), which can't be had here; the PDF
+// work is handed to PDFsharp. Only the geometry values the app uses.
+namespace Syncfusion.Drawing
+{
+    public struct PointF
+    {
+        public PointF(float x, float y) { X = x; Y = y; }
+        public float X { get; set; }
+        public float Y { get; set; }
+    }
+
+    public struct SizeF
+    {
+        public SizeF(float width, float height) { Width = width; Height = height; }
+        public float Width { get; set; }
+        public float Height { get; set; }
+    }
+
+    public struct RectangleF
+    {
+        public RectangleF(float x, float y, float width, float height) { X = x; Y = y; Width = width; Height = height; }
+        public float X { get; set; }
+        public float Y { get; set; }
+        public float Width { get; set; }
+        public float Height { get; set; }
+        public float Top => Y;
+        public float Bottom => Y + Height;
+    }
+}
