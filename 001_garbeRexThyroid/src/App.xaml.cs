@@ -7,6 +7,9 @@ using garbeRex.Thyroid.Services.Authentication;
 using garbeRex.Thyroid.Repository;
 using garbeRex.Thyroid.Views;
 
+// Compiles every XAML file, so a missing type or binding is a build error.
+[assembly: XamlCompilation(XamlCompilationOptions.Compile)]
+
 namespace garbeRex.Thyroid
 {
 	public partial class App : Application
