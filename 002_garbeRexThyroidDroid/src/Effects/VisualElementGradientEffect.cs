@@ -5,7 +5,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using garbeRex.Thyroid.Effects;
 
-[assembly: ResolutionGroupName("garbeRex.Thyroid")]
+[assembly: ResolutionGroupName("garbeRex")]
 [assembly: ExportEffect(typeof(VisualElementGradientEffect), nameof(VisualElementGradientEffect))]
 namespace garbeRex.Thyroid.Droid.Effects
 {
@@ -31,16 +31,16 @@ namespace garbeRex.Thyroid.Droid.Effects
                     // orientation.
                     switch (_gradientEffect.GradientDirection)
                     {
-                        case GradientDirection.TLBR:
+                        case GradientDirection.LeftToRightDiagonal:
                             orientation = GradientDrawable.Orientation.TlBr;
                             break;
-                        case GradientDirection.TRBL:
+                        case GradientDirection.RigthToLeftDiagonal:
                             orientation = GradientDrawable.Orientation.TrBl;
                             break;
-                        case GradientDirection.LeftRight:
+                        case GradientDirection.Horizontal:
                             orientation = GradientDrawable.Orientation.LeftRight;
                             break;
-                        case GradientDirection.TopBottom:
+                        case GradientDirection.Vertical:
                             orientation = GradientDrawable.Orientation.TopBottom;
                             break;
                     }

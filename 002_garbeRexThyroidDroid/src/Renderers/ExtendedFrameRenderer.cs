@@ -249,7 +249,7 @@ namespace garbeRex.Thyroid.Droid.Renderers
                 #region Points Calculations
                 switch (direction)
                 {
-                    case GradientDirection.LeftRight:
+                    case GradientDirection.LeftToRightDiagonal:
                         {
                             startPointX = (borderRadius * 2);
                             startPointY = (borderRadius * 2);
@@ -257,7 +257,7 @@ namespace garbeRex.Thyroid.Droid.Renderers
                             endPointY = (height - borderRadius * 2);
                             break;
                         }
-                    case GradientDirection.RightLeft:
+                    case GradientDirection.RigthToLeftDiagonal:
                         {
                             startPointX = (width - borderRadius * 2);
                             startPointY = (borderRadius * 2);
@@ -265,7 +265,7 @@ namespace garbeRex.Thyroid.Droid.Renderers
                             endPointY = (height - borderRadius * 2);
                             break;
                         }
-                    case GradientDirection.TopBottom:
+                    case GradientDirection.Horizontal:
                         {
                             startPointX = (width - borderRadius * 2);
                             startPointY =  (height - borderRadius * 2)/2;
@@ -273,7 +273,7 @@ namespace garbeRex.Thyroid.Droid.Renderers
                             endPointY = (height - borderRadius * 2)/2;
                             break;
                         }
-                    case GradientDirection.BottomTop:
+                    case GradientDirection.Vertical:
                         {
                             startPointX = (height - borderRadius * 2)/2;
                             startPointY = (borderRadius * 2);
