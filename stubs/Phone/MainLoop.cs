@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.Diagnostics.Tracing;
 using System.Threading;
 
-namespace garbeRex.Phone
+namespace StandInPhone
 {
     internal sealed class MainLoop : SynchronizationContext
     {

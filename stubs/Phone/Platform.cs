@@ -15,28 +15,33 @@ using garbeRex.Thyroid.DependencyServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
-namespace garbeRex.Phone
+namespace StandInPhone
 {
     /// <summary>Device.PlatformServices: Android, main thread = the loop's pumping thread.</summary>
     internal sealed class PhonePlatformServices : IPlatformServices
     {
         private static readonly HttpClient Http = new HttpClient();
-        private readonly MainLoop _loop;
+        private readonly Func<MainLoop> _loop;
         private readonly PhoneTicker _ticker;
 
-        public PhonePlatformServices(MainLoop loop, PhoneTicker ticker)
+        /// <param name="loop">The running app's main loop (a new one for each app start).</param>
+        public PhonePlatformServices(Func<MainLoop> loop, PhoneTicker ticker)
         {
             _loop = loop;
             _ticker = ticker;
         }
 
-        public bool IsInvokeRequired => !_loop.IsMainThread;
+        public bool IsInvokeRequired => _loop() is MainLoop loop && !loop.IsMainThread;
 
         public OSAppTheme RequestedTheme => OSAppTheme.Light;
 
         public string RuntimePlatform => Device.Android;
 
-        public void BeginInvokeOnMainThread(Action action) => _loop.Post(_ => action(), null);
+        public void BeginInvokeOnMainThread(Action action)
+        {
+            if (_loop() is MainLoop loop) loop.Post(_ => action(), null);
+            else action();
+        }
 
         public Ticker CreateTicker() => _ticker;
 
@@ -79,7 +84,7 @@ namespace garbeRex.Phone
 
         public void OpenUriAction(Uri uri) => Phone.Say($"[browser] opens {uri}");
 
-        public void StartTimer(TimeSpan interval, Func<bool> callback) => _loop.StartTimer(interval, callback);
+        public void StartTimer(TimeSpan interval, Func<bool> callback) => _loop().StartTimer(interval, callback);
 
         public void QuitApplication() => Phone.Say("[phone] the app quits");
 

@@ -8,7 +8,7 @@ namespace garbeRex.Thyroid.Configs
         public const string APP_VERSION = "1.3";
         public const string SYNCFUSION_KEY = "<SYNCFUSION_LICENSE_KEY>";
         // GARBEREX_API_URL points the app at another back end, such as one on this machine.
-        public static readonly string API_URL = Environment.GetEnvironmentVariable("GARBEREX_API_URL") ?? "https://api3.medapp.example/";
+        public static string API_URL => Environment.GetEnvironmentVariable("GARBEREX_API_URL") ?? "https://api3.medapp.example/";
         public const string MICROSOFT_APPCENTER_ANDROID_KEY = "<APPCENTER_ANDROID_KEY>";
         public const string MICROSOFT_APPCENTER_IOS_KEY = "<APPCENTER_IOS_KEY>";
         public const string MELNETIX_SUPPORT_PHONE_NUMBER = "+40100000000";
