@@ -30,9 +30,9 @@ namespace garbeRex.Thyroid.ViewModels
         {
             try
             {
-                // Opens the device dialer with a fixed number; devices without phone support get a
-                // general error alert.
-                TinyIoCContainer.Current.Resolve<IPhoneDialerService>().Open("+15550100000");
+                // Opens the device dialer with the support number; devices without phone support get
+                // a general error alert.
+                TinyIoCContainer.Current.Resolve<IPhoneDialerService>().Open(Configs.AppConfig.MELNETIX_SUPPORT_PHONE_NUMBER);
             }
             catch (PhoneFeatureNotSupportedException phoneFeatureNotSupportedException)
             {
