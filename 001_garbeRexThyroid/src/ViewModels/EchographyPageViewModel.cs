@@ -7,7 +7,6 @@ using garbeRex.Thyroid.Models;
 using garbeRex.Thyroid.Repository;
 using garbeRex.Thyroid.Repository.Models;
 using garbeRex.Thyroid.Services;
-using garbeRex.Thyroid.Services.PdfBuilder;
 using garbeRex.Thyroid.Translations;
 using garbeRex.Thyroid.Views;
 using Plugin.Media.Abstractions;
@@ -21,11 +20,6 @@ namespace garbeRex.Thyroid.ViewModels
     /// </summary>
     public class EchographyPageViewModel : ViewModelBase
     {
-        /// <summary>
-        /// Embedded font used for the report text, so Romanian diacritics are printed.
-        /// </summary>
-        private const string PDF_FONT_RESOURCE = "garbeRex.Thyroid.Assets.OpenSans-Regular.ttf";
-
         private readonly IDatabaseRepository _databaseRepository;
         private readonly IFileSystemService _fileSystemService;
         private readonly IAlertDialogService _alertDialogService;
@@ -140,7 +134,6 @@ namespace garbeRex.Thyroid.ViewModels
 
                 using (photo)
                 using (var imageStream = new MemoryStream())
-                using (Stream fontStream = GetPdfFontStream())
                 {
                     // The photo is copied to memory, since the PDF image needs a seekable stream.
                     using (Stream photoStream = photo.GetStream())
@@ -149,12 +142,9 @@ namespace garbeRex.Thyroid.ViewModels
                     }
                     imageStream.Position = 0;
 
-                    // The builder marks the document on its first image page, so the images title
-                    // is drawn only once however many photos are added.
-                    Stream pdfStream = new PdfLoadedDocumentBuilder(new MemoryStream(pdfBytes))
-                        .WithFont(fontStream)
-                        .AddImage(imageStream)
-                        .Build();
+                    // The report's own builder marks the document on its first image page, so the
+                    // images title is drawn only once however many photos are added.
+                    Stream pdfStream = new PdfGenerator().AddImage(new MemoryStream(pdfBytes), imageStream);
 
                     using (pdfStream)
                     {
@@ -234,11 +224,6 @@ namespace garbeRex.Thyroid.ViewModels
             }
 
             return savedName;
-        }
-
-        private static Stream GetPdfFontStream()
-        {
-            return typeof(App).Assembly.GetManifestResourceStream(PDF_FONT_RESOURCE);
         }
 
         #endregion
