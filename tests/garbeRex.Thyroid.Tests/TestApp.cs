@@ -1,11 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
 using System.Threading;
+using garbeRex.Shared.Models;
+using Newtonsoft.Json;
 using StandInPhone;
 using Xunit;
 using Xunit.Abstractions;
@@ -59,6 +64,18 @@ namespace garbeRex.Thyroid.Tests
         }
 
         public string Url { get; }
+
+        /// <summary>
+        /// A new token for the back end's default user (demo/demo), as the login page gets it.
+        /// </summary>
+        public Token NewToken()
+        {
+            using var client = new HttpClient();
+            var password = Convert.ToBase64String(SHA512.HashData(Encoding.UTF8.GetBytes("demo")));
+            var form = new FormUrlEncodedContent(new Dictionary<string, string> { ["grant_type"] = "password", ["username"] = "demo", ["password"] = password });
+            var json = client.PostAsync(Url + "Token", form).GetAwaiter().GetResult().Content.ReadAsStringAsync().GetAwaiter().GetResult();
+            return JsonConvert.DeserializeObject<Token>(json);
+        }
 
         public static string RepositoryRoot
         {

@@ -79,6 +79,8 @@ namespace garbeRex.Thyroid.ViewModels
             _echography.LeftLobeWidth = Width.GetValueOrDefault();
             _echography.LeftThickness = Thickness.GetValueOrDefault();
             _echography.LeftVolume = Volume.GetValueOrDefault();
+            // Both lobes are known from here on: the thyroid volume is their sum.
+            _echography.ThyroidVolume = _echography.RightVolume + _echography.LeftVolume;
 
             // 0 stands for "nothing selected".
             _echography.LeftLobeEcoDensityId = EchoDensitySelectedItem != null ? EchoDensitySelectedItem.Id : 0;
