@@ -2,15 +2,15 @@ using Android.App;
 using Android.Content.PM;
 using Android.OS;
 using Android.Runtime;
-using Plugin.CurrentActivity;
+using FFImageLoading.Forms.Platform;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
 namespace garbeRex.Thyroid.Droid
 {
     /// <summary>
-    /// The app's start: initialises Xamarin.Essentials, the media plug-in's current activity and
-    /// Xamarin.Forms, then loads the shared App.
+    /// The app's start: initialises Xamarin.Essentials, Xamarin.Forms and FFImageLoading's
+    /// CachedImage renderer (the pages' pictures), then loads the shared App.
     /// </summary>
     [Activity(Label = "garbeRex Thyroid", Theme = "@style/MainTheme", MainLauncher = true, ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation | ConfigChanges.UiMode | ConfigChanges.ScreenLayout | ConfigChanges.SmallestScreenSize)]
     public class MainActivity : FormsAppCompatActivity
@@ -20,8 +20,8 @@ namespace garbeRex.Thyroid.Droid
             base.OnCreate(savedInstanceState);
 
             Xamarin.Essentials.Platform.Init(this, savedInstanceState);
-            CrossCurrentActivity.Current.Init(this, savedInstanceState);
             Forms.Init(this, savedInstanceState);
+            CachedImageRenderer.Init(true);
             LoadApplication(new App());
         }
 
