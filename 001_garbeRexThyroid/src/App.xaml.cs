@@ -9,6 +9,13 @@ using garbeRex.Thyroid.Views;
 
 // Compiles every XAML file, so a missing type or binding is a build error.
 [assembly: XamlCompilation(XamlCompilationOptions.Compile)]
+// The font families App.xaml's styles name, embedded from Assets: Open Sans (Debian's
+// fonts-open-sans) and Font Awesome 5 Free (npm's @fortawesome/fontawesome-free 5.15.4), whose
+// solid font has the add and menu icons, the regular one the arrows and close.
+[assembly: ExportFont("OpenSans-Bold.ttf", Alias = "OpenSansBold")]
+[assembly: ExportFont("OpenSans-Light.ttf", Alias = "OpenSansLight")]
+[assembly: ExportFont("fa-solid-900.ttf", Alias = "AwesomeSolid")]
+[assembly: ExportFont("fa-regular-400.ttf", Alias = "AwesomeRegular")]
 
 namespace garbeRex.Thyroid
 {
