@@ -60,6 +60,38 @@ namespace garbeRex.Thyroid.Tests
             Search(phone, "");
             Assert.Contains("Ana Ionescu", phone.Screen);
             Assert.Contains("Mihai Pop", phone.Screen);
+
+            // The search is kept after a delete and after a save.
+            Store("Anca", "Marin", "0744555666", "Arad");
+            Store("Radu", "Sirbu", "0755000111", "Brasov");
+            phone.Back();
+            phone.Tap("Patients");
+            Search(phone, "an");
+            phone.Tap("<DownIcon>");
+            phone.AnswerNextAlert(true);
+            phone.Tap(TextResource.Delete);
+            Assert.Contains("Anca Marin", phone.Screen);
+            Assert.DoesNotContain("Ana Ionescu", phone.Screen);
+            Assert.DoesNotContain("Mihai", phone.Screen);
+            phone.Tap("<DownIcon>");
+            phone.Tap(TextResource.Edit);
+            phone.Tap(TextResource.GenderWoman);
+            phone.Tap(TextResource.Save);
+            Assert.Contains("Anca Marin", phone.Screen);
+            Assert.DoesNotContain("Mihai", phone.Screen);
+
+            // With an empty search each delete hands the list view another list: a real one redraws only then.
+            Search(phone, "");
+            foreach (var name in new[] { "Mihai Pop", "Radu Sirbu" })
+            {
+                var list = (Xamarin.Forms.ListView)((Xamarin.Forms.Cell)phone.Items[phone.IndexOf(name) - 1].Element).Parent;
+                var shown = list.ItemsSource;
+                phone.Tap(phone.IndexOf(name) + 2);
+                phone.AnswerNextAlert(true);
+                phone.Tap(TextResource.Delete);
+                Assert.NotSame(shown, list.ItemsSource);
+                Assert.DoesNotContain(name, phone.Screen);
+            }
         }
 
         [Fact]

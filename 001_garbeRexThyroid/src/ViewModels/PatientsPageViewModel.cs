@@ -82,8 +82,8 @@ namespace garbeRex.Thyroid.ViewModels
         internal override async Task InitializeAsync()
         {
             _allPatients = await _databaseRepository.GetPatientsAsync();
-            // A copy is shown so the displayed list is a separate object from the full list.
-            Patients = _allPatients.ToList();
+            // The reload after a save keeps the search box's filter.
+            FilterPatients();
             ChangeAddButtonVisibility();
         }
 
@@ -92,7 +92,8 @@ namespace garbeRex.Thyroid.ViewModels
             // An empty or whitespace filter shows every patient.
             if (string.IsNullOrWhiteSpace(_filter))
             {
-                Patients = _allPatients;
+                // A copy is shown so the displayed list is a separate object from the full list.
+                Patients = _allPatients.ToList();
                 return;
             }
 
@@ -169,8 +170,8 @@ namespace garbeRex.Thyroid.ViewModels
             // delete leaves the list unchanged.
             await _databaseRepository.DeletePatientAsync(patient.Id);
             _allPatients.Remove(patient);
-            // Any active filter is dropped here: the whole remaining list is shown.
-            Patients = _allPatients;
+            // The remaining list is shown filtered by the search box's text.
+            FilterPatients();
             ChangeAddButtonVisibility();
         }
 
