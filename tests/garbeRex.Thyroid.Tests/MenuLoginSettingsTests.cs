@@ -118,14 +118,17 @@ namespace garbeRex.Thyroid.Tests
             using var backEnd = new BackEnd();
             var phone = StartOn(backEnd, TextResource.SettingsPage_Title);
 
+            var repository = TinyIoCContainer.Current.Resolve<IDatabaseRepository>();
             TapLanguage(phone, TextResource.Romanian);
             Assert.True(phone.IndexOf(Ro("SettingsPage_Title")) >= 0, phone.Screen);
+            repository.DeleteComboDataAsync().GetAwaiter().GetResult();
             phone.Tap(Ro("Save"));
 
             Assert.Equal("HomePage", phone.PageName());
             Assert.True(phone.IndexOf(Ro("Patients")) >= 0, phone.Screen);
             Assert.Equal("ro-RO", Store.GetCultureCode());
-            Assert.True(TinyIoCContainer.Current.Resolve<IDatabaseRepository>().ExistsComboDataAsync().GetAwaiter().GetResult());
+            Assert.True(backEnd.Logged("Options requested for culture 'ro-RO'"));
+            Assert.True(repository.ExistsComboDataAsync().GetAwaiter().GetResult());
         }
 
         [Fact]

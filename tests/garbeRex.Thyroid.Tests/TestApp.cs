@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -44,7 +45,7 @@ namespace garbeRex.Thyroid.Tests
                 start.Environment[name] = value;
             }
             _process = Process.Start(start);
-            _process.OutputDataReceived += (s, e) => { };
+            _process.OutputDataReceived += (s, e) => Output.Enqueue(e.Data);
             _process.BeginOutputReadLine();
             _process.BeginErrorReadLine();
 
@@ -64,6 +65,12 @@ namespace garbeRex.Thyroid.Tests
         }
 
         public string Url { get; }
+
+        /// <summary>The lines the back end has logged.</summary>
+        public ConcurrentQueue<string> Output { get; } = new ConcurrentQueue<string>();
+
+        /// <summary>Waits a little for a line the back end logs as it answers.</summary>
+        public bool Logged(string text) => SpinWait.SpinUntil(() => Output.Any(line => line != null && line.Contains(text)), 5000);
 
         /// <summary>
         /// A new token for the back end's default user (demo/demo), as the login page gets it.
