@@ -106,17 +106,25 @@ namespace garbeRex.Thyroid.Tests
 
     public static class TestApp
     {
+        private static readonly HashSet<string> s_dataDirectories = new HashSet<string>();
+
+        // The data folders the tests made are deleted when the test run ends.
+        static TestApp() => AppDomain.CurrentDomain.ProcessExit += (s, e) =>
+        {
+            foreach (var dataDirectory in s_dataDirectories.Where(Directory.Exists))
+            {
+                Directory.Delete(dataDirectory, true);
+            }
+        };
+
         /// <summary>
         /// Starts the app on the stand-in phone against the back end, on a new empty data folder
         /// unless one is given (a restart keeps its folder).
         /// </summary>
         public static Phone Start(ITestOutputHelper output, BackEnd backEnd, string dataDirectory = null)
         {
-            if (dataDirectory == null)
-            {
-                dataDirectory = Path.Combine(Path.GetTempPath(), "garbeRex-test-" + Guid.NewGuid().ToString("N"));
-                Directory.CreateDirectory(dataDirectory);
-            }
+            dataDirectory ??= Directory.CreateTempSubdirectory("garbeRex-test-").FullName;
+            s_dataDirectories.Add(dataDirectory);
             Environment.SetEnvironmentVariable("GARBEREX_DATA_DIR", dataDirectory);
             Environment.SetEnvironmentVariable("GARBEREX_API_URL", backEnd.Url);
             var phone = new Phone(new OutputWriter(output));
