@@ -5,11 +5,11 @@ using System.Linq;
 
 namespace Microsoft.AppCenter
 {
-    public enum LogLevel { Verbose, Debug, Info, Warn, Error, Assert, None }
+    public enum LogLevel { Verbose }
 
     public static class AppCenter
     {
-        public static LogLevel LogLevel { get; set; } = LogLevel.Assert;
+        public static LogLevel LogLevel { set { } }
 
         public static void Start(string appSecret, params Type[] services)
         {

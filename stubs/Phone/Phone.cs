@@ -75,8 +75,8 @@ namespace StandInPhone
 
         /// <summary>
         /// Asks a person to answer a dialog (given the prompt, returns the answer; null dismisses).
-        /// When null (tests), answers come from <see cref="AnswerNextAlert"/> /
-        /// <see cref="AnswerNextActionSheet"/>, and a dialog with none waiting throws.
+        /// When null (tests), answers come from <see cref="AnswerNextAlert"/>, and a dialog with none
+        /// waiting throws.
         /// </summary>
         public Func<string, string> AskUser { get; set; }
 
@@ -85,7 +85,7 @@ namespace StandInPhone
         /// <summary>Raised after a page appears on the screen (the console prints the screen then).</summary>
         public event Action<Page> PageShown;
 
-        /// <summary>Every alert and action sheet shown since Start: "Title: Message [buttons]".</summary>
+        /// <summary>Every alert shown since Start: "Title: Message [buttons]".</summary>
         public IReadOnlyList<string> Alerts => _alerts;
 
         /// <summary>What the app threw on the main thread since Start.</summary>
@@ -191,7 +191,6 @@ namespace StandInPhone
                 DependencyService.Register<IDeserializer, PropertiesStore>();
                 DependencyService.Register<IPrintService, PhonePrintService>();
                 MessagingCenter.Subscribe<Page, AlertArguments>(s_subscriber, Page.AlertSignalName, (page, arguments) => Dialog(arguments));
-                MessagingCenter.Subscribe<Page, ActionSheetArguments>(s_subscriber, Page.ActionSheetSignalName, (page, arguments) => Dialog(arguments));
             }
         }
 
@@ -335,9 +334,6 @@ namespace StandInPhone
 
         /// <summary>The answer for the next two-button alert: true = its accept button.</summary>
         public void AnswerNextAlert(bool accept) => _answers.Enqueue(accept ? "yes" : "no");
-
-        /// <summary>The answer for the next action sheet (a button's text), or for an alert (a button's text).</summary>
-        public void AnswerNextActionSheet(string button) => _answers.Enqueue(button);
 
         /// <summary>The index of the first line containing the text (case-insensitive), or -1.</summary>
         public int IndexOf(string text) => IndexOf<BindableObject>(text);
@@ -578,16 +574,6 @@ namespace StandInPhone
                     var answer = Answer(text, "yes / no, or a button's text", a => YesNo(a, alert) != null, () => alert.SetResult(false));
                     alert.SetResult(answer != null && YesNo(answer, alert) == true);
                 }
-                else if (dialog is ActionSheetArguments sheet)
-                {
-                    var options = new[] { sheet.Destruction }.Concat(sheet.Buttons ?? Enumerable.Empty<string>()).Concat(new[] { sheet.Cancel })
-                        .Where(o => o != null).ToList();
-                    var text = DialogText(sheet.Title, null, options);
-                    _alerts.Add(text);
-                    Say($"[action sheet] {text}");
-                    var answer = Answer(text, "a button's text", a => Option(a, options) != null, () => sheet.SetResult(sheet.Cancel));
-                    sheet.SetResult(answer == null ? sheet.Cancel : Option(answer, options));
-                }
             }
             return any;
         }
@@ -611,7 +597,7 @@ namespace StandInPhone
             if (AskUser == null)
             {
                 s_loop.Post(_ => dismiss(), null);
-                throw new InvalidOperationException($"A dialog waits for an answer and none was set (AnswerNextAlert / AnswerNextActionSheet): {text}");
+                throw new InvalidOperationException($"A dialog waits for an answer and none was set (AnswerNextAlert): {text}");
             }
             for (int attempt = 0; attempt < 10; attempt++)
             {
@@ -635,9 +621,6 @@ namespace StandInPhone
                 default: return null;
             }
         }
-
-        private static string Option(string answer, List<string> options) =>
-            options.FirstOrDefault(o => string.Equals(o, answer.Trim(), StringComparison.OrdinalIgnoreCase));
 
         // ------------------------------------------------------------------ main loop
 

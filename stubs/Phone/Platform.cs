@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net.Http;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Security.Cryptography;
@@ -20,7 +19,6 @@ namespace StandInPhone
     /// <summary>Device.PlatformServices: Android, main thread = the loop's pumping thread.</summary>
     internal sealed class PhonePlatformServices : IPlatformServices
     {
-        private static readonly HttpClient Http = new HttpClient();
         private readonly Func<MainLoop> _loop;
         private readonly PhoneTicker _ticker;
 
@@ -53,34 +51,13 @@ namespace StandInPhone
 
         private static string Hex(byte[] bytes) => Convert.ToHexString(bytes).ToLowerInvariant();
 
-        public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes)
-        {
-            // Android's sizes (sp).
-            switch (size)
-            {
-                case NamedSize.Micro: return 10;
-                case NamedSize.Small: return 14;
-                case NamedSize.Medium: return 17;
-                case NamedSize.Large: return 22;
-                case NamedSize.Body: return 16;
-                case NamedSize.Caption: return 12;
-                case NamedSize.Header: return 96;
-                case NamedSize.Title: return 24;
-                case NamedSize.Subtitle: return 16;
-                default: return 14;
-            }
-        }
+        public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => 14;
 
         public Color GetNamedColor(string name) => Color.Default;
 
-        public async Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken)
-        {
-            var response = await Http.GetAsync(uri, cancellationToken).ConfigureAwait(false);
-            response.EnsureSuccessStatusCode();
-            return await response.Content.ReadAsStreamAsync(cancellationToken).ConfigureAwait(false);
-        }
+        public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => throw new NotSupportedException();
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => new FolderStorage();
+        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
 
         public void OpenUriAction(Uri uri) => Phone.Say($"[browser] opens {uri}");
 
@@ -183,41 +160,6 @@ namespace StandInPhone
             }
             return Task.CompletedTask;
         }
-    }
-
-    /// <summary>Isolated storage (used by Forms' image cache): a folder in the data folder.</summary>
-    internal sealed class FolderStorage : IIsolatedStorageFile
-    {
-        private static string Root
-        {
-            get
-            {
-                var root = Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, "isolated");
-                Directory.CreateDirectory(root);
-                return root;
-            }
-        }
-
-        private static string Full(string path) => Path.Combine(Root, path.TrimStart('/', '\\'));
-
-        public Task CreateDirectoryAsync(string path)
-        {
-            Directory.CreateDirectory(Full(path));
-            return Task.CompletedTask;
-        }
-
-        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
-
-        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
-
-        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) =>
-            Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
-
-        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) =>
-            Task.FromResult<Stream>(new FileStream(Full(path), mode, access));
-
-        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
-            Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
     }
 
     /// <summary>

@@ -71,13 +71,6 @@ namespace StandInPhone
                 case NavigationPage navigation:
                     Walk(navigation.CurrentPage, depth, items);
                     return;
-                case FlyoutPage flyout:
-                    if (flyout.IsPresented) Walk(flyout.Flyout, depth, items);
-                    Walk(flyout.Detail, depth, items);
-                    return;
-                case MultiPage<Page> multi:
-                    Walk(multi.CurrentPage, depth, items);
-                    return;
                 case ContentPage content:
                     Walk(content.Content, depth, items);
                     return;
@@ -110,15 +103,6 @@ namespace StandInPhone
                     return;
                 case DatePicker date:
                     Add(items, date, depth, $"DatePicker {date.Date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)}");
-                    return;
-                case TimePicker time:
-                    Add(items, time, depth, $"TimePicker {time.Time}");
-                    return;
-                case CheckBox check:
-                    Add(items, check, depth, $"CheckBox [{(check.IsChecked ? "x" : " ")}]");
-                    return;
-                case Switch toggle:
-                    Add(items, toggle, depth, $"Switch {(toggle.IsToggled ? "on" : "off")}");
                     return;
                 case RadioButton radio:
                     Add(items, radio, depth, $"RadioButton ({(radio.IsChecked ? "o" : " ")}) {Quote(Icons(radio.Content?.ToString()))}");
@@ -162,7 +146,7 @@ namespace StandInPhone
                 {
                     var group = templated.GetGroup(g);
                     var header = group.HeaderContent;
-                    var line = Add(items, header, depth, $"Group {g}{CellText(header)}");
+                    var line = Add(items, header, depth, $"Group {g}");
                     line.List = list;
                     line.Group = g;
                     WalkCell(header, depth + 1, items);
@@ -184,7 +168,7 @@ namespace StandInPhone
         private static void AddRow(ListView list, Cell cell, int group, int row, int depth, List<ScreenItem> items)
         {
             if (cell == null || cell is ViewCell viewCell && viewCell.View != null && !viewCell.View.IsVisible) return;
-            var line = Add(items, cell, depth, $"Row {row}{CellText(cell)}{(cell.IsEnabled ? "" : " (disabled)")}");
+            var line = Add(items, cell, depth, $"Row {row}{(cell.IsEnabled ? "" : " (disabled)")}");
             line.List = list;
             line.Group = group;
             line.Row = row;
@@ -194,21 +178,6 @@ namespace StandInPhone
         private static void WalkCell(Cell cell, int depth, List<ScreenItem> items)
         {
             if (cell is ViewCell viewCell && viewCell.View != null) Walk(viewCell.View, depth, items);
-        }
-
-        private static string CellText(Cell cell)
-        {
-            switch (cell)
-            {
-                case TextCell text:
-                    return $": {Quote(text.Text)}{(string.IsNullOrEmpty(text.Detail) ? "" : " / " + Quote(text.Detail))}";
-                case SwitchCell toggle:
-                    return $": {Quote(toggle.Text)} {(toggle.On ? "on" : "off")}";
-                case EntryCell entry:
-                    return $": {Quote(entry.Label)} {Quote(entry.Text)}";
-                default:
-                    return "";
-            }
         }
 
         internal static TapGestureRecognizer TapOf(View view) =>
@@ -244,10 +213,6 @@ namespace StandInPhone
             {
                 case FileImageSource file:
                     return $" {Path.GetFileName(file.File)}";
-                case UriImageSource uri:
-                    return $" {uri.Uri}";
-                case FontImageSource font:
-                    return $" {Icons(font.Glyph)}";
                 case null:
                     return "";
                 default:
