@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -44,7 +45,7 @@ namespace garbeRex.Thyroid.Tests
                 start.Environment[name] = value;
             }
             _process = Process.Start(start);
-            _process.OutputDataReceived += (s, e) => { };
+            _process.OutputDataReceived += (s, e) => Output.Enqueue(e.Data);
             _process.BeginOutputReadLine();
             _process.BeginErrorReadLine();
 
@@ -64,6 +65,12 @@ namespace garbeRex.Thyroid.Tests
         }
 
         public string Url { get; }
+
+        /// <summary>The lines the back end has logged.</summary>
+        public ConcurrentQueue<string> Output { get; } = new ConcurrentQueue<string>();
+
+        /// <summary>Waits a little for a line the back end logs as it answers.</summary>
+        public bool Logged(string text) => SpinWait.SpinUntil(() => Output.Any(line => line != null && line.Contains(text)), 5000);
 
         /// <summary>
         /// A new token for the back end's default user (demo/demo), as the login page gets it.
@@ -99,17 +106,25 @@ namespace garbeRex.Thyroid.Tests
 
     public static class TestApp
     {
+        private static readonly HashSet<string> s_dataDirectories = new HashSet<string>();
+
+        // The data folders the tests made are deleted when the test run ends.
+        static TestApp() => AppDomain.CurrentDomain.ProcessExit += (s, e) =>
+        {
+            foreach (var dataDirectory in s_dataDirectories.Where(Directory.Exists))
+            {
+                Directory.Delete(dataDirectory, true);
+            }
+        };
+
         /// <summary>
         /// Starts the app on the stand-in phone against the back end, on a new empty data folder
         /// unless one is given (a restart keeps its folder).
         /// </summary>
         public static Phone Start(ITestOutputHelper output, BackEnd backEnd, string dataDirectory = null)
         {
-            if (dataDirectory == null)
-            {
-                dataDirectory = Path.Combine(Path.GetTempPath(), "garbeRex-test-" + Guid.NewGuid().ToString("N"));
-                Directory.CreateDirectory(dataDirectory);
-            }
+            dataDirectory ??= Directory.CreateTempSubdirectory("garbeRex-test-").FullName;
+            s_dataDirectories.Add(dataDirectory);
             Environment.SetEnvironmentVariable("GARBEREX_DATA_DIR", dataDirectory);
             Environment.SetEnvironmentVariable("GARBEREX_API_URL", backEnd.Url);
             var phone = new Phone(new OutputWriter(output));
