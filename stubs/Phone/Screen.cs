@@ -131,6 +131,7 @@ namespace StandInPhone
                     return;
                 case Syncfusion.SfPdfViewer.XForms.SfPdfViewer pdf:
                     Add(items, pdf, depth, $"PdfViewer {PdfPages(pdf.InputFileStream)}");
+                    Add(items, pdf, depth, Quote(pdf.LicenseWarning));
                     return;
                 case ListView list:
                     if (tap != null) Add(items, list, depth, $"Tappable ListView{TapText(tap)}");

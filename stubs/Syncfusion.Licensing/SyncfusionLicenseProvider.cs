@@ -1,13 +1,11 @@
-// Stand-in for Syncfusion.Licensing: stores the key it is given; it makes no key and checks nothing.
+// Stand-in for Syncfusion.Licensing: it can't tell a valid key from another, so it counts none as
+// valid (the PDF viewer stand-in shows the licence warning); it makes no key and keeps none.
 namespace Syncfusion.Licensing
 {
     public static class SyncfusionLicenseProvider
     {
-        public static string LicenseKey { get; private set; }
-
         public static void RegisterLicense(string licenseKey)
         {
-            LicenseKey = licenseKey;
         }
     }
 }

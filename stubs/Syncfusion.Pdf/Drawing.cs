@@ -5,24 +5,24 @@ namespace Syncfusion.Drawing
     public struct PointF
     {
         public PointF(float x, float y) { X = x; Y = y; }
-        public float X { get; set; }
-        public float Y { get; set; }
+        public float X { get; }
+        public float Y { get; }
     }
 
     public struct SizeF
     {
         public SizeF(float width, float height) { Width = width; Height = height; }
-        public float Width { get; set; }
-        public float Height { get; set; }
+        public float Width { get; }
+        public float Height { get; }
     }
 
     public struct RectangleF
     {
         public RectangleF(float x, float y, float width, float height) { X = x; Y = y; Width = width; Height = height; }
-        public float X { get; set; }
-        public float Y { get; set; }
-        public float Width { get; set; }
-        public float Height { get; set; }
+        public float X { get; }
+        public float Y { get; }
+        public float Width { get; }
+        public float Height { get; }
         public float Top => Y;
         public float Bottom => Y + Height;
     }

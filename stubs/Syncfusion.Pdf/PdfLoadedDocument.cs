@@ -71,7 +71,6 @@ namespace Syncfusion.Pdf
 
         public string this[string key]
         {
-            get => _doc.Info.Elements.GetString("/" + key);
             set => _doc.Info.Elements["/" + key] = new PS.PdfString(value);
         }
     }

@@ -33,7 +33,6 @@ namespace Syncfusion.Pdf.Graphics
 
     public enum PdfWordWrapType
     {
-        Word,
         WordOnly
     }
 

@@ -1,5 +1,5 @@
 // Stand-in for Syncfusion's PDF viewer control: a View that holds the document stream it is
-// given; the stand-in phone's screen shows the document's page count.
+// given; the stand-in phone's screen shows the document's page count and the licence warning.
 using System.IO;
 using Xamarin.Forms;
 
@@ -19,6 +19,12 @@ namespace Syncfusion.SfPdfViewer.XForms
         public bool EnableScrollHead { get; set; }
 
         public bool IsToolbarVisible { get; set; }
+
+        /// <summary>
+        /// The licence warning the viewer shows while no valid licence is registered: always here,
+        /// as the licensing stand-in counts no key as valid.
+        /// </summary>
+        public string LicenseWarning => "Licence warning: no valid Syncfusion licence is registered";
 
         public void Unload()
         {

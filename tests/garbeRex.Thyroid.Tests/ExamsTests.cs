@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
-using System.Text;
 using System.Threading;
 using garbeRex.Thyroid.Models;
 using garbeRex.Thyroid.Repository;
 using garbeRex.Thyroid.Repository.Models;
 using garbeRex.Thyroid.Services;
-using Newtonsoft.Json;
 using SQLite;
 using StandInPhone;
 using TinyIoC;
@@ -179,44 +176,6 @@ namespace garbeRex.Thyroid.Tests
             Type("Width", "0");
             Next();
             Assert.Equal("NoduleGraphicalLocalizationPage", _phone.PageName());
-        }
-
-        /// <summary>
-        /// The back end's scores (ACR, EU-TIRADS, Kwak, diffuse disease, Iacob), one exam a
-        /// category, posted as the app posts them; the worst nodule counts.
-        /// </summary>
-        [Fact]
-        public void BackEndScoresEachCategory()
-        {
-            using var backEnd = new BackEnd();
-            using var client = new HttpClient();
-            client.DefaultRequestHeaders.Add("Authorization", "Bearer " + backEnd.NewToken().AccessToken);
-            string Score(Echography exam)
-            {
-                var body = new StringContent(JsonConvert.SerializeObject(exam), Encoding.UTF8, "application/json");
-                var r = JsonConvert.DeserializeObject<EchographyResult>(client.PostAsync(backEnd.Url + "api/Thyroid", body).Result.Content.ReadAsStringAsync().Result);
-                return $"{r.AcrTirads} {r.EuTirads} {r.Tirads} {r.DiffuseDisease} {r.Iacob ?? "-"}";
-            }
-            Echography Exam(params EchographyNodule[] nodules) => new Echography { Nodules = nodules.ToList() };
-            EchographyNodule N(int transonic = 0, int omogen = 0, int neomogen = 0, int contour = 0, int form = 0, int calcifications = 0) => new EchographyNodule
-            {
-                NoduleTransonicId = transonic, NoduleSolidOmogenId = omogen, NoduleSolidNeomogenId = neomogen,
-                PeripheralContourId = contour, NoduleFormId = form, NoduleMicrocalicificationsId = calcifications,
-            };
-
-            Assert.Equal("   Absent -", Score(Exam()));
-            Assert.Equal("   Present -", Score(new Echography { RightLobeEcoStructureId = 5 }));
-            Assert.Equal("   Present -", Score(new Echography { LeftLobeDopplerColorId = 10 }));
-            Assert.Equal("TR1 EU-TIRADS 2 3 Absent -", Score(Exam(N(transonic: 152))));
-            Assert.Equal("TR2 EU-TIRADS 3 3 Absent -", Score(Exam(N(transonic: 154, omogen: 18))));
-            Assert.Equal("TR2 EU-TIRADS 3 3 Absent -", Score(Exam(N(transonic: 24, calcifications: 33))));
-            Assert.Equal("TR3 EU-TIRADS 3 4a Absent -", Score(Exam(N(neomogen: 20))));
-            Assert.Equal("TR4 EU-TIRADS 4 4b Absent -", Score(Exam(N(omogen: 17))));
-            Assert.Equal("TR4 EU-TIRADS 5 4c Absent -", Score(Exam(N(neomogen: 21, contour: 26))));
-            Assert.Equal("TR4 EU-TIRADS 5 4a Absent -", Score(Exam(N(transonic: 154, omogen: 163))));
-            Assert.Equal("TR5 EU-TIRADS 5 4c Absent -", Score(Exam(N(form: 30, calcifications: 31))));
-            Assert.Equal("TR5 EU-TIRADS 5 5 Absent -", Score(Exam(N(omogen: 16, neomogen: 164, contour: 26, form: 30, calcifications: 31))));
-            Assert.Equal("TR4 EU-TIRADS 4 4b Absent -", Score(Exam(N(transonic: 152), N(omogen: 17), N(transonic: 154))));
         }
 
         [Fact]

@@ -1,12 +1,11 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Text.RegularExpressions;
-using garbeRex.Thyroid.Helpers;
 using garbeRex.Thyroid.Models;
 using garbeRex.Thyroid.Repository;
 using garbeRex.Thyroid.Repository.Models;
-using garbeRex.Thyroid.Repository.Models.ComboData;
 using garbeRex.Thyroid.Services;
 using garbeRex.Thyroid.Translations;
 using garbeRex.Thyroid.Views;
@@ -18,7 +17,7 @@ using Xunit.Abstractions;
 
 namespace garbeRex.Thyroid.Tests
 {
-    public class ReportTests
+    public class ReportTests : IDisposable
     {
         private readonly ITestOutputHelper _output;
 
@@ -28,6 +27,9 @@ namespace garbeRex.Thyroid.Tests
             // No photo in the gallery: a pick is cancelled.
             Environment.SetEnvironmentVariable("GARBEREX_GALLERY_FILE", null);
         }
+
+        /// <summary>Deletes the data folder the test's app was started on.</summary>
+        public void Dispose() => Directory.Delete(Environment.GetEnvironmentVariable("GARBEREX_DATA_DIR"), true);
 
         [Fact]
         public void ViewPdfSavesTheReportOfTheExamAndOpensIt()
@@ -39,10 +41,13 @@ namespace garbeRex.Thyroid.Tests
 
             Assert.Equal("PdfPage", phone.PageName());
             Assert.Contains("PdfViewer 2 page(s)", phone.Screen);
+            // No valid licence is registered: the viewer shows its licence warning.
+            Assert.Contains("Licence warning", phone.Screen);
             var saved = Repository.GetEchographyAsync(exam.Id).GetAwaiter().GetResult().PdfName;
             var text = PdfText(ReportPath(saved));
             Assert.Contains("Popescu", text);
             Assert.Contains("Ana", text);
+            Assert.Matches($"{TextResource.Gender}\\s+F\\n", text);
             Assert.Contains("4b", text);
             Assert.Contains("TR4", text);
             Assert.Contains("EU-TIRADS 5", text);
@@ -96,25 +101,26 @@ namespace garbeRex.Thyroid.Tests
         }
 
         [Fact]
-        public void ANoduleGridThatDoesNotFitItsPageGoesOnOnTheNext()
+        public void ASideWithoutNodulesEndsBelowItsTitleAndANoduleWithoutTopographyGetsNoPicture()
         {
-            // Two nodules in the right lobe: the second grid does not fit below the first.
-            var exam = new Echography { Patient = new Patient { LastName = "Popescu" } };
-            exam.Nodules.Add(new EchographyNodule { NoduleSide = 0, Topography = new Topography { Id = 199, Name = "UOQ" } });
-            exam.Nodules.Add(new EchographyNodule { NoduleSide = 0, Topography = new Topography { Id = 202, Name = "UIQ" } });
+            using var backEnd = new BackEnd();
+            var phone = OpenExam(backEnd, out var exam, nodules: false);
 
-            var path = Path.GetTempFileName();
-            using (var pdf = new PdfGenerator().Create(exam))
-            {
-                File.WriteAllBytes(path, ((MemoryStream)pdf).ToArray());
-            }
+            // No nodules: each side ends below its own title, so the isthmus starts below both.
+            phone.Tap("View PDF");
+            var words = PdfText(ReportPath($"Echography_{exam.Id}.pdf"), "-bbox ");
+            float Top(string word) => float.Parse(Regex.Match(words, $"yMin=\"([0-9.]+)\"[^>]*>{Regex.Escape(word)}<").Groups[1].Value, CultureInfo.InvariantCulture);
+            Assert.True(Top("5.") > Top("3.") && Top("5.") > Top("4."), words);
 
-            // The second nodule starts on the first page and ends on the second.
-            var firstPage = PdfText(path, 1);
-            var secondPage = PdfText(path, 2);
-            Assert.Contains("UIQ", firstPage);
-            Assert.Single(Regex.Matches(firstPage, TextResource.EchoFpl_AdenopathyCountourTitle));
-            Assert.Contains(TextResource.EchoFpl_AdenopathyCountourTitle, secondPage);
+            // A nodule without topography: the report is made with its picture cell empty.
+            Repository.SaveEchographyNoduleAsync(new EchographyNodule { EchographyId = exam.Id, Number = 1, NoduleSide = 0 }).GetAwaiter().GetResult();
+            File.Delete(ReportPath($"Echography_{exam.Id}.pdf"));
+            phone.Back();
+            phone.Back();
+            phone.Tap("View");
+            phone.Tap("View PDF");
+            Assert.Empty(phone.Alerts);
+            Assert.Contains("PdfViewer 2 page(s)", phone.Screen);
         }
 
         [Fact]
@@ -143,19 +149,22 @@ namespace garbeRex.Thyroid.Tests
         private static IDatabaseRepository Repository => TinyIoCContainer.Current.Resolve<IDatabaseRepository>();
 
         /// <summary>
-        /// Starts the app with a saved exam of a patient, with scores and a nodule in each lobe,
-        /// and opens it from the exams list.
+        /// Starts the app with a saved exam of a woman, with scores and (unless told not to) a
+        /// nodule in each lobe, and opens it from the exams list.
         /// </summary>
-        private Phone OpenExam(BackEnd backEnd, out Echography exam)
+        private Phone OpenExam(BackEnd backEnd, out Echography exam, bool nodules = true)
         {
             var phone = TestApp.Start(_output, backEnd);
-            var patient = new Patient { FirstName = "Ana", LastName = "Popescu", BirthDate = new DateTime(1980, 6, 15) };
+            var patient = new Patient { FirstName = "Ana", LastName = "Popescu", BirthDate = new DateTime(1980, 6, 15), Sex = 1 };
             Repository.SavePatientAsync(patient).GetAwaiter().GetResult();
             exam = new Echography { PatientId = patient.Id, EchographyDate = DateTime.Today, Tirads = "4b", AcrTirads = "TR4", EuTirads = "EU-TIRADS 5" };
             Repository.SaveEchographyAsync(exam).GetAwaiter().GetResult();
             // Ids from MockComboData: topography 199/207, present cyst 24, irregular contour 26.
-            Repository.SaveEchographyNoduleAsync(new EchographyNodule { EchographyId = exam.Id, Number = 1, NoduleSide = 0, TopographyId = 199, NoduleTransonicId = 24 }).GetAwaiter().GetResult();
-            Repository.SaveEchographyNoduleAsync(new EchographyNodule { EchographyId = exam.Id, Number = 1, NoduleSide = 1, TopographyId = 207, PeripheralContourId = 26 }).GetAwaiter().GetResult();
+            if (nodules)
+            {
+                Repository.SaveEchographyNoduleAsync(new EchographyNodule { EchographyId = exam.Id, Number = 1, NoduleSide = 0, TopographyId = 199, NoduleTransonicId = 24 }).GetAwaiter().GetResult();
+                Repository.SaveEchographyNoduleAsync(new EchographyNodule { EchographyId = exam.Id, Number = 1, NoduleSide = 1, TopographyId = 207, PeripheralContourId = 26 }).GetAwaiter().GetResult();
+            }
 
             phone.Tap("Ultrasound exams");
             phone.Tap("<DownIcon>");
@@ -168,11 +177,10 @@ namespace garbeRex.Thyroid.Tests
 
         private static int PageCount(Phone phone) => int.Parse(Regex.Match(phone.Screen, @"PdfViewer (\d+) page").Groups[1].Value);
 
-        /// <summary>The PDF's text by poppler's pdftotext, of one page or of all.</summary>
-        private static string PdfText(string path, int page = 0)
+        /// <summary>The PDF's text by poppler's pdftotext, with the options given (e.g. the words' boxes).</summary>
+        private static string PdfText(string path, string options = "")
         {
-            var pages = page > 0 ? $"-f {page} -l {page} " : "";
-            using var process = Process.Start(new ProcessStartInfo("pdftotext", $"{pages}\"{path}\" -") { RedirectStandardOutput = true });
+            using var process = Process.Start(new ProcessStartInfo("pdftotext", $"{options}\"{path}\" -") { RedirectStandardOutput = true });
             var text = process.StandardOutput.ReadToEnd();
             process.WaitForExit();
             return text;

@@ -370,8 +370,9 @@ namespace garbeRex.Thyroid.Helpers
             ApplyPdfGridCellFormatBold(grid.Rows[0].Cells[4]);
             grid.Rows[0].Cells[4].Value = TextResource.Gender;
             ApplyPdfGridCellFormat(grid.Rows[0].Cells[5]);
-            // A Sex value of 0 prints "F". Any other value prints "M".
-            grid.Rows[0].Cells[5].Value = _echography.Patient.Sex == 0 ? "F" : "M";
+            // A Sex value of 0 (a man, as the patient form stores it) prints "M". Any other value
+            // prints "F".
+            grid.Rows[0].Cells[5].Value = _echography.Patient.Sex == 0 ? "M" : "F";
 
             ApplyPdfGridCellFormatBold(grid.Rows[1].Cells[0]);
             grid.Rows[1].Cells[0].Value = TextResource.FirstName;
@@ -632,11 +633,11 @@ namespace garbeRex.Thyroid.Helpers
 
             var topographyResource = new TopographyToStringConverter();
             // The converter maps the topography to an asset file name, which is appended to the
-            // resource prefix below. If no resource has that name, the stream passed to PdfBitmap
-            // is null.
+            // resource prefix below. No topography gives no file name, and then no picture: the
+            // cell stays empty, as on the exam page.
             object image = topographyResource.Convert(nodule.Topography, typeof(string), null, null);
 
-            PdfBitmap noduleTopographyImage = new PdfBitmap(IntrospectionExtensions
+            PdfBitmap noduleTopographyImage = image == null ? null : new PdfBitmap(IntrospectionExtensions
                 .GetTypeInfo(typeof(App))
                 .Assembly
                 .GetManifestResourceStream($"garbeRex.Thyroid.Assets.{image}"));
@@ -809,7 +810,8 @@ namespace garbeRex.Thyroid.Helpers
             float y = startResult.Bounds.Bottom;
             
             // With no nodules on this side, only the title and its stubs are drawn, and _left
-            // keeps its value from AddRightLobe.
+            // holds the title's bottom.
+            _left = new Tuple<int, float>(0, y);
             IEnumerable<EchographyNodule> nodules = _echography.Nodules.Where(n => n.NoduleSide == 0);
 
 
@@ -961,6 +963,7 @@ namespace garbeRex.Thyroid.Helpers
             DrawLine(page.Graphics, _pageClientWidth, startY, _pageClientWidth, startResult.Bounds.Bottom);
 
             float y = startResult.Bounds.Bottom;
+            _right = new Tuple<int, float>(0, y);
 
             IEnumerable<EchographyNodule> nodules = _echography.Nodules.Where(n => n.NoduleSide == 1);
 
