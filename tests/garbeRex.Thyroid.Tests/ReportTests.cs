@@ -17,7 +17,7 @@ using Xunit.Abstractions;
 
 namespace garbeRex.Thyroid.Tests
 {
-    public class ReportTests : IDisposable
+    public class ReportTests
     {
         private readonly ITestOutputHelper _output;
 
@@ -27,9 +27,6 @@ namespace garbeRex.Thyroid.Tests
             // No photo in the gallery: a pick is cancelled.
             Environment.SetEnvironmentVariable("GARBEREX_GALLERY_FILE", null);
         }
-
-        /// <summary>Deletes the data folder the test's app was started on.</summary>
-        public void Dispose() => Directory.Delete(Environment.GetEnvironmentVariable("GARBEREX_DATA_DIR"), true);
 
         [Fact]
         public void ViewPdfSavesTheReportOfTheExamAndOpensIt()
