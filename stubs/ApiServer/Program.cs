@@ -2,8 +2,8 @@
 // app's own MockComboData, a plain sign-in stand-in (one user from settings, tokens in memory) and
 // the exam scores computed by the rules in Scoring.cs. Start: dotnet run -- --urls http://127.0.0.1:5080
 // Settings (environment variables): GARBEREX_API_USER, GARBEREX_API_PASSWORD (default demo/demo),
-// GARBEREX_API_TOKEN_SECONDS (token lifetime, default 3600), GARBEREX_API_FAIL_OPTIONS=1 (the
-// options endpoint answers 500).
+// GARBEREX_API_TOKEN_SECONDS (token lifetime, default 3600; 0: expired when issued),
+// GARBEREX_API_FAIL_OPTIONS=1 (the options endpoint answers 500).
 using System.Collections.Concurrent;
 using System.Security.Cryptography;
 using System.Text;
@@ -15,7 +15,7 @@ string Setting(string name, string fallback) => Environment.GetEnvironmentVariab
 var user = Setting("GARBEREX_API_USER", "demo");
 // The app sends Base64 of the SHA-512 of the password's UTF-8 bytes (EncriptionService).
 var passwordHash = Convert.ToBase64String(SHA512.HashData(Encoding.UTF8.GetBytes(Setting("GARBEREX_API_PASSWORD", "demo"))));
-var lifetime = int.TryParse(Setting("GARBEREX_API_TOKEN_SECONDS", ""), out var s) && s > 0 ? s : 3600;
+var lifetime = int.TryParse(Setting("GARBEREX_API_TOKEN_SECONDS", ""), out var s) && s >= 0 ? s : 3600;
 var failOptions = Setting("GARBEREX_API_FAIL_OPTIONS", "") == "1";
 var accessTokens = new ConcurrentDictionary<string, (string User, DateTime Expires)>();
 var refreshTokens = new ConcurrentDictionary<string, string>();

@@ -1,8 +1,7 @@
 // Stand-in for Syncfusion's PDF library (Syncfusion.Pdf.Grid), which can't be had here; the PDF work
-// is handed to PDFsharp. A grid keeps the width of its first Draw (so drawing it again to measure it
-// gives the same layout): columns without a width share what the set widths leave, rows grow to
-// their wrapped text or nested grid, row spans keep their rows together and rows move whole onto the
-// next page.
+// is handed to PDFsharp. A grid is measured afresh on every Draw (so drawing twice gives the same
+// layout): columns without a width share what the set widths leave, rows grow to their wrapped text
+// or nested grid, row spans keep their rows together and rows move whole onto the next page.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -198,7 +197,6 @@ namespace Syncfusion.Pdf.Grid
         private static PdfFont _defaultFont;
         private static readonly PdfPaddings DefaultPadding = new PdfPaddings(0.5f, 0.5f, 0.5f, 0.5f);
         private PdfPen _defaultBorder = new PdfPen(XColors.Black, 1);
-        private float _width = float.NaN;
 
         public PdfGrid()
         {
@@ -233,7 +231,6 @@ namespace Syncfusion.Pdf.Grid
         /// The bounds are those of the part on the last page.</summary>
         public PdfGridLayoutResult Draw(PdfPage page, float x, float y, float width, PdfGridLayoutFormat format)
         {
-            width = _width = float.IsNaN(_width) ? width : _width;
             var layout = new Layout(this, width);
             float top = y;
             int row = 0;

@@ -194,6 +194,15 @@ namespace garbeRex.Thyroid.Tests
             var stored = TinyIoCContainer.Current.Resolve<IApplicationStore>().GetAuthorizationToken();
             Assert.NotEqual(token.AccessToken, stored.AccessToken);
             Assert.NotEqual(token.RefreshToken, stored.RefreshToken);
+
+            // Every token expired when issued: each refresh is followed by another 401, and the
+            // refreshes stop once the attempts are used up.
+            using var expiring = new BackEnd(("GARBEREX_API_TOKEN_SECONDS", "0"));
+            _phone = TestApp.Start(_output, expiring);
+            AddPatient("Ana");
+            SignIn(expiring);
+            OpenScorePageForANewExam();
+            Assert.Contains(MessageGetEchographyScoreFailed, _phone.Alerts.Single());
         }
 
         [Fact]

@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Text;
 using System.Text.RegularExpressions;
 using garbeRex.Thyroid.Models;
 using garbeRex.Thyroid.Repository;
@@ -48,6 +50,12 @@ namespace garbeRex.Thyroid.Tests
             Assert.Contains("4b", text);
             Assert.Contains("TR4", text);
             Assert.Contains("EU-TIRADS 5", text);
+
+            // The nodules' frames run down to their tables' last row ("Adenopathy vascularization"),
+            // at the left edge of the page's client area (x = 40).
+            var bottom = Regex.Matches(PdfText(ReportPath(saved), "-bbox -f 1 -l 1 "), "yMax=\"([0-9.]+)\">vascularization<")
+                .Max(m => float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture));
+            Assert.True(DarkAt(ReportPath(saved), 40, bottom - 1), $"No frame beside the last row, at y = {bottom}");
         }
 
         [Fact]
@@ -181,6 +189,22 @@ namespace garbeRex.Thyroid.Tests
             var text = process.StandardOutput.ReadToEnd();
             process.WaitForExit();
             return text;
+        }
+
+        /// <summary>
+        /// Whether the first page, drawn in grey at 144 dpi by poppler's pdftoppm, is dark at the point
+        /// (in pt) or half a point to its side.
+        /// </summary>
+        private static bool DarkAt(string path, float x, float y)
+        {
+            var image = Path.ChangeExtension(path, null);
+            Process.Start("pdftoppm", $"-r 144 -gray -f 1 -l 1 -singlefile \"{path}\" \"{image}\"").WaitForExit();
+            var pixels = File.ReadAllBytes(image + ".pgm");
+            // The header: P5, width, height and 255, each ending in a white space.
+            var header = Encoding.ASCII.GetString(pixels, 0, 32).Split(new[] { ' ', '\n' }, 4);
+            int width = int.Parse(header[1]), start = header[0].Length + header[1].Length + header[2].Length + 7;
+            int row = start + (int)(y * 2) * width;
+            return Enumerable.Range((int)(x * 2) - 1, 3).Any(column => pixels[row + column] < 128);
         }
     }
 }

@@ -208,12 +208,11 @@ namespace garbeRex.Thyroid.Helpers
             //Check the width and height for resize and maintain the aspect ratio
             if (height > pageHeight || width > pageWidth)
             {
-                // Scale factors are taken against the full client size, while the target box is
-                // the inset area. For example, a 1200x800 image on a 515x762 client area gives
-                // ratio ≈ 2.33 and ratio2 ≈ 1.05. Width wins, so it is drawn 511 wide and 800/2.33
-                // ≈ 343 high.
-                float ratio = (float)(((double)image.Width) / ((double)page.Graphics.ClientSize.Width));
-                float ratio2 = (float)(((double)image.Height) / ((double)page.Graphics.ClientSize.Height));
+                // Scale factors are taken against the inset area, the box the image is drawn in.
+                // For example, a 1200x800 image in a 511x700 box gives ratio ≈ 2.35 and ratio2 ≈
+                // 1.14. Width wins, so it is drawn 511 wide and 800/2.35 ≈ 341 high.
+                float ratio = (float)(((double)image.Width) / ((double)pageWidth));
+                float ratio2 = (float)(((double)image.Height) / ((double)pageHeight));
 
                 // The dimension that overflows more decides the scale, which keeps the aspect
                 // ratio. Images that already fit are drawn at their native size.
@@ -851,7 +850,7 @@ namespace garbeRex.Thyroid.Helpers
 
                 // Height is measured by drawing the grid again on a scratch document from y = 0,
                 // so it is the unsplit height.
-                float gridHeight = GetGridHeight(grid);
+                float gridHeight = GetGridHeight(grid, _leftSideRightBorder);
 
                 // If the unsplit height does not fit below y, the grid was broken across pages and
                 // its frame is split into parts.
@@ -859,7 +858,7 @@ namespace garbeRex.Thyroid.Helpers
                 {
                     // Measured with the same pagination from the same y, so the result is the
                     // height of the part that ended on the new page.
-                    float heightOnNewPage = GetGridHeightOnNewPage(grid, y);
+                    float heightOnNewPage = GetGridHeightOnNewPage(grid, y, _leftSideRightBorder);
                     float remainingHeightOnLastPage = gridHeight - heightOnNewPage;
 
                     // Nothing of the grid remained above the break, so the whole grid sits at the
@@ -996,13 +995,13 @@ namespace garbeRex.Thyroid.Helpers
 
                 int pageIndex = _pdfDocument.Pages.IndexOf(page);
 
-                float gridHeight = GetGridHeight(grid);
+                float gridHeight = GetGridHeight(grid, _pageClientWidth - _rightSideLeftBorder);
 
                 // The split test uses the unsplit height against the page bottom, as on the right
                 // side.
                 if (y + gridHeight > _pageClientHeight)
                 {
-                    float heightOnNewPage = GetGridHeightOnNewPage(grid, y);
+                    float heightOnNewPage = GetGridHeightOnNewPage(grid, y, _pageClientWidth - _rightSideLeftBorder);
                     float remainingHeightOnLastPage = gridHeight - heightOnNewPage;
 
                     // Whole grid moved to the new page, so it gets a full frame there.
@@ -1426,14 +1425,15 @@ namespace garbeRex.Thyroid.Helpers
         private float AvailableHeight => _pageClientHeight - _currentY;
 
         /// <summary>
-        /// Measures by drawing on a throwaway A4 page from y = 0. The grid's appearance in the
-        /// report is unaffected, but the grid is drawn again.
+        /// Measures by drawing on a throwaway A4 page from y = 0, at the width the grid was drawn
+        /// with, so its text wraps as in the report. The grid's appearance in the report is
+        /// unaffected, but the grid is drawn again.
         /// </summary>
-        private float GetGridHeight(PdfGrid pdfGrid)
+        private float GetGridHeight(PdfGrid pdfGrid, float width)
         {
             PdfDocument pdfDocument = new PdfDocument();
             PdfPage page = pdfDocument.Pages.Add();
-            float height = pdfGrid.Draw(page, new PointF(0, 0)).Bounds.Height;
+            float height = pdfGrid.Draw(page, 0, 0, width).Bounds.Height;
             pdfDocument.Close();
 
             return height;
@@ -1443,7 +1443,7 @@ namespace garbeRex.Thyroid.Helpers
         /// Replays the paginated draw from y on a throwaway document. The returned bounds are those
         /// of the last page the grid reached, which is the part placed after the break.
         /// </summary>
-        private float GetGridHeightOnNewPage(PdfGrid pdfGrid, float y)
+        private float GetGridHeightOnNewPage(PdfGrid pdfGrid, float y, float width)
         {
             PdfGridLayoutFormat format = new PdfGridLayoutFormat()
             {
@@ -1453,7 +1453,7 @@ namespace garbeRex.Thyroid.Helpers
 
             PdfDocument pdfDocument = new PdfDocument();
             PdfPage page = pdfDocument.Pages.Add();
-            PdfGridLayoutResult result = pdfGrid.Draw(page, new PointF(0, y), format);
+            PdfGridLayoutResult result = pdfGrid.Draw(page, 0, y, width, format);
             pdfDocument.Close();
 
             return result.Bounds.Height;

@@ -31,14 +31,14 @@ namespace garbeRex.Thyroid.Services
         }
 
         /// <summary>
-        /// The sheet returns the text of the tapped button, so dismissing it, or tapping the reject
-        /// button, gives false.
+        /// The sheet returns the text of the tapped button; the reject text is its cancel button,
+        /// so dismissing it, or tapping the reject button, gives false.
         /// </summary>
         public async Task<bool> DisplayActionSheet(string message, string acceptText, string rejectText)
         {
             var result = await MainThread.InvokeOnMainThreadAsync(async () =>
             {
-                return await Application.Current.MainPage.DisplayActionSheet(message, acceptText, rejectText);
+                return await Application.Current.MainPage.DisplayActionSheet(message, rejectText, null, acceptText);
             });
 
             // A plain string comparison, so the accept and reject texts must differ or a reject

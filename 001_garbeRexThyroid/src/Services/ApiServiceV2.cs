@@ -161,10 +161,10 @@ namespace garbeRex.Thyroid.Services
                             SuccessValue = echographyScore,
                         };
                     }
-                    else if ((int)httpResponseMessage.StatusCode == 401)
+                    else if ((int)httpResponseMessage.StatusCode == 401 && retryCount < MAX_RETRIES)
                     {
-                        // A 401 tries one refresh; if the refresh fails, the method falls through
-                        // to logging and returns a failure.
+                        // A 401 tries one refresh while attempts are left; if the refresh fails, or
+                        // none are left, the method falls through to logging and returns a failure.
                         var refreshedToken = await this.RefreshTokenAsync(token);
                         if (refreshedToken != null)
                         {

@@ -71,15 +71,14 @@ namespace garbeRex.Thyroid.Services
             {
                 string path = Path.Combine(FileSystem.AppDataDirectory, fileName);
 
-                var fileStream = File.Open(path, FileMode.Create);
-
-                // Rewinds first, since the caller may have just written the stream and left it at
-                // the end; the stream must be seekable.
-                stream.Position = 0;
-                stream.CopyTo(fileStream);
-                fileStream.Flush();
-                // When CopyTo throws, the file stream is not closed on this path.
-                fileStream.Close();
+                using (var fileStream = File.Open(path, FileMode.Create))
+                {
+                    // Rewinds first, since the caller may have just written the stream and left it
+                    // at the end; the stream must be seekable.
+                    stream.Position = 0;
+                    stream.CopyTo(fileStream);
+                    fileStream.Flush();
+                }
 
                 return Path.GetFileName(path);
             }

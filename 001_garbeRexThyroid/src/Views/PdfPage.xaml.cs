@@ -33,6 +33,8 @@ namespace garbeRex.Thyroid.Views
         /// </summary>
         protected override void OnParentSet()
         {
+            base.OnParentSet();
+
             // A null parent means the page has been removed from navigation, so release the viewer
             // and view model only then, not when it is first attached.
             if (Parent is null)

@@ -141,7 +141,8 @@ namespace garbeRex.Thyroid.Droid.Renderers
 
             /// <summary>
             /// Only looks and shadow properties redraw; everything else returns early. The size is
-            /// computed before that filter.
+            /// computed before that filter. Before the first layout there is no size to draw at, and
+            /// the first Draw paints the frame.
             /// </summary>
             void FrameOnPropertyChanged(object sender, PropertyChangedEventArgs e)
             {
@@ -153,7 +154,8 @@ namespace garbeRex.Thyroid.Droid.Renderers
                     e.PropertyName != Frame.CornerRadiusProperty.PropertyName &&
                     e.PropertyName != ExtendedFrame.ShadowColorProperty.PropertyName &&
                     e.PropertyName != ExtendedFrame.ShadowOpacityProperty.PropertyName &&
-                    e.PropertyName != ExtendedFrame.ShadowRadiusProperty.PropertyName)
+                    e.PropertyName != ExtendedFrame.ShadowRadiusProperty.PropertyName ||
+                    Bounds.IsEmpty)
                 {
                     return;
                 }
@@ -199,7 +201,7 @@ namespace garbeRex.Thyroid.Droid.Renderers
                 using (var path = new Path())
                 using (var direction = Path.Direction.Cw)
                 using (var innerStyle = Paint.Style.Fill)
-                using (var outerStyle = Paint.Style.Fill)
+                using (var outerStyle = Paint.Style.Stroke)
                 using (var blurFilter = new BlurMaskFilter(borderRadius * 1.25f, BlurMaskFilter.Blur.Normal))
                 using (var shadowRect = new RectF(
                     borderRadius * 2 + shadowOffsetX,
@@ -267,9 +269,9 @@ namespace garbeRex.Thyroid.Droid.Renderers
                         }
                     case GradientDirection.Horizontal:
                         {
-                            startPointX = (width - borderRadius * 2);
+                            startPointX = (borderRadius * 2);
                             startPointY =  (height - borderRadius * 2)/2;
-                            endPointX = (height - borderRadius * 2);
+                            endPointX = (width - borderRadius * 2);
                             endPointY = (height - borderRadius * 2)/2;
                             break;
                         }

@@ -24,8 +24,11 @@ namespace garbeRex.Thyroid.Droid.Renderers
             base.OnElementChanged(e);
 
             // The margin from when the element is attached is kept as the baseline that the inset
-            // handling restores.
-            _margin = (Element as LoginStackLayout).Margin;
+            // handling restores; a detach brings no new element and keeps it.
+            if (e.NewElement != null)
+            {
+                _margin = (e.NewElement as LoginStackLayout).Margin;
+            }
         }
         
         public override WindowInsets OnApplyWindowInsets(WindowInsets insets)

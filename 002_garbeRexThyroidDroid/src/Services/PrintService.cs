@@ -74,12 +74,13 @@ namespace garbeRex.Thyroid.Droid.Services
                     output.Write(buf, 0, bytesRead);
                 }
 
-                // OnWriteFinished is reached only after the full copy, so a failed open or copy
-                // never reports completion.
+                // OnWriteFinished is reached only after the full copy; a failed open or copy
+                // reports the failure instead.
                 callback.OnWriteFinished(new Android.Print.PageRange[] { Android.Print.PageRange.AllPages });
             }
             catch (Exception ex)
             {
+                callback.OnWriteFailed(ex.Message);
             }
             finally
             {

@@ -742,7 +742,7 @@ namespace garbeRex.Thyroid.Services.PdfBuilder
             pdfGrid.Rows[1].Cells[0].RowSpan = 3;
             pdfGrid.Rows[1].Cells[1].Value = noduleInfo.NoduleSolidHomogeneousLabel;
             pdfGrid.Rows[1].Cells[1].Style.Font = _boldFont;
-            pdfGrid.Rows[1].Cells[2].Value = noduleInfo.NoduleSolidInhomogeneous;
+            pdfGrid.Rows[1].Cells[2].Value = noduleInfo.NoduleSolidHomogeneous;
 
             pdfGrid.Rows[2].Cells[1].Value = noduleInfo.NoduleSolidInhomogeneousLabel;
             pdfGrid.Rows[2].Cells[1].Style.Font = _boldFont;

@@ -74,10 +74,10 @@ namespace garbeRex.Thyroid.Services.PdfBuilder
 
             if (height > areaHeight || width > areaWidth)
             {
-                // Scales are taken against the full client size, not the reduced area, so the
-                // larger ratio decides which side is clamped to the area.
-                float widthScale = image.Width / page.Graphics.ClientSize.Width;
-                float heightScale = image.Height / page.Graphics.ClientSize.Height;
+                // Scales are taken against the area, so the larger ratio decides which side is
+                // clamped to it and the other keeps the aspect ratio.
+                float widthScale = image.Width / areaWidth;
+                float heightScale = image.Height / areaHeight;
 
                 if (heightScale > widthScale)
                 {

@@ -49,14 +49,16 @@ namespace garbeRex.Thyroid.Services.PdfBuilder.Controls
         }
 
         /// <summary>
-        /// Starts on a new page when the title plus about 40 points would not fit, so a title is
-        /// never left alone at a page bottom.
+        /// Starts on the next page when the title plus about 40 points would not fit, so a title is
+        /// never left alone at a page bottom. When a paragraph beside it has already moved on and
+        /// added that page, this one goes there too, so the two stay side by side.
         /// </summary>
         public (PdfPage, float) Draw(PdfDocument pdfDocument, PdfPage pdfPage, float top)
         {
             if (!TitleFitsInPage(top, pdfPage.Graphics.ClientSize.Height))
             {
-                pdfPage = pdfDocument.Pages.Add();
+                int nextPageIndex = pdfDocument.Pages.IndexOf(pdfPage) + 1;
+                pdfPage = nextPageIndex < pdfDocument.Pages.Count ? pdfDocument.Pages[nextPageIndex] : pdfDocument.Pages.Add();
 
                 top = 0;
             }

@@ -58,13 +58,13 @@ namespace garbeRex.Shared.Commands
 
         public void ChangeCanExecute()
         {
-            // The null check and the later call read the event separately, so a handler removed in
-            // between can cause a NullReferenceException.
             if (CanExecuteChanged != null)
             {
                 if (_synchronizationContext != null && _synchronizationContext != SynchronizationContext.Current)
                 {
-                    _synchronizationContext.Post(o => CanExecuteChanged(this, EventArgs.Empty), null);
+                    // The posted call reads the event again when it runs, when the last handler may
+                    // be gone.
+                    _synchronizationContext.Post(o => CanExecuteChanged?.Invoke(this, EventArgs.Empty), null);
                     return;
                 }
 

@@ -16,9 +16,11 @@ namespace garbeRex.Shared.HttpClient
             HttpRequestMessage httpRequestMessage, CancellationToken cancellationToken)
         {
             HttpResponseMessage responseMessage = null;
-            // Starting at 1 with a strict bound gives two attempts in total for MaxRetries of 3.
-            for (var i = 1; i < MaxRetries; i++)
+            // The first attempt and MaxRetries retries: four attempts in total for MaxRetries of 3.
+            for (var i = 1; i <= MaxRetries + 1; i++)
             {
+                // The failed response of the attempt before is released before it is replaced.
+                responseMessage?.Dispose();
                 responseMessage = await base.SendAsync(httpRequestMessage, cancellationToken);
                 if (responseMessage.IsSuccessStatusCode)
                 {
