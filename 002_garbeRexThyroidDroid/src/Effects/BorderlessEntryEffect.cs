@@ -14,9 +14,9 @@ namespace garbeRex.Thyroid.Droid.Effects
         /// </summary>
         protected override void OnAttached()
         {
-            if(Control is FormsEditText android)
+            if(Control is FormsEditText editText)
             {
-                android.SetBackgroundColor(Android.Graphics.Color.Transparent);
+                editText.SetBackgroundColor(Android.Graphics.Color.Transparent);
             }
         }
         protected override void OnDetached()

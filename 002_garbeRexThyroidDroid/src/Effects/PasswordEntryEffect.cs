@@ -12,7 +12,7 @@ namespace garbeRex.Thyroid.Droid.Effects
     {
         protected override void OnAttached()
         {
-            if (Control is FormsEditText android)
+            if (Control is FormsEditText)
             {
                 (Element as Entry).PropertyChanged += PasswordEntryEffect_PropertyChanged;
             }

@@ -14,10 +14,10 @@ namespace garbeRex.Thyroid.Droid.Effects
         /// </summary>
         protected override void OnAttached()
         {
-            if (Control is Android.Widget.SearchView android)
+            if (Control is Android.Widget.SearchView searchView)
             {
-                int plateId = android.Context.Resources.GetIdentifier("android:id/search_plate", null, null);
-                android.FindViewById(plateId)?.SetBackgroundColor((Element as SearchBar).BackgroundColor.ToAndroid());
+                int plateId = searchView.Context.Resources.GetIdentifier("android:id/search_plate", null, null);
+                searchView.FindViewById(plateId)?.SetBackgroundColor((Element as SearchBar).BackgroundColor.ToAndroid());
             }
         }
         protected override void OnDetached()

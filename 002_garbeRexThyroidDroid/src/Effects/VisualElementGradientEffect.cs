@@ -21,15 +21,15 @@ namespace garbeRex.Thyroid.Droid.Effects
             {
                 // This platform effect only carries the gradient settings; the colors and
                 // direction come from the shared GradientEffect on the same element.
-                var _gradientEffect = (garbeRex.Thyroid.Effects.GradientEffect)Element.Effects.FirstOrDefault(e => e is garbeRex.Thyroid.Effects.GradientEffect);
+                var gradientEffect = (GradientEffect)Element.Effects.FirstOrDefault(e => e is GradientEffect);
 
-                if (_gradientEffect != null)
+                if (gradientEffect != null)
                 {
-                    int[] gradientColors = _gradientEffect.GradientColors.Select(c => c.ToAndroid().ToArgb()).ToArray();
+                    int[] gradientColors = gradientEffect.GradientColors.Select(c => c.ToAndroid().ToArgb()).ToArray();
                     var orientation = GradientDrawable.Orientation.TlBr;
                     // Directions that are not listed keep the default top-left to bottom-right
                     // orientation.
-                    switch (_gradientEffect.GradientDirection)
+                    switch (gradientEffect.GradientDirection)
                     {
                         case GradientDirection.LeftToRightDiagonal:
                             orientation = GradientDrawable.Orientation.TlBr;
@@ -46,7 +46,7 @@ namespace garbeRex.Thyroid.Droid.Effects
                     }
                     GradientDrawable gradientDrawable = new GradientDrawable(orientation, gradientColors);
                     // Opacity 0 to 1 is scaled to an alpha of 0 to 255; 0.5 gives 127.
-                    gradientDrawable.SetAlpha((int)(255 * _gradientEffect.Opacity));
+                    gradientDrawable.SetAlpha((int)(255 * gradientEffect.Opacity));
 
                     // Layouts have no Control, so for those the background is set on the
                     // Container.

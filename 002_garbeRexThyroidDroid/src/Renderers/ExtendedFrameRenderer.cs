@@ -176,7 +176,7 @@ namespace garbeRex.Thyroid.Droid.Renderers
                 float cornerRadius = _frame.CornerRadius;
                 // A CornerRadius of -1 falls back to 5 before the conversion to pixels.
                 if (cornerRadius == -1)
-                    cornerRadius = (float)5;
+                    cornerRadius = 5;
 
 
                 // The shadow is painted first so the background and outline cover its inner part.
@@ -192,7 +192,7 @@ namespace garbeRex.Thyroid.Droid.Renderers
                 // Shadow offsets are scaled by 0.8 before the conversion to pixels.
                 var shadowOffsetX = _convertToPixels(_frame.OffsetX * 0.8);
                 var shadowOffsetY = _convertToPixels(_frame.OffsetY * 0.8);
-                var borderRadius = _convertToPixels(_frame.ShadowRadius);
+                var shadowRadius = _convertToPixels(_frame.ShadowRadius);
                 var shadowPaint = new Paint()
                 {
                     AntiAlias = true
@@ -202,16 +202,16 @@ namespace garbeRex.Thyroid.Droid.Renderers
                 using (var direction = Path.Direction.Cw)
                 using (var innerStyle = Paint.Style.Fill)
                 using (var outerStyle = Paint.Style.Stroke)
-                using (var blurFilter = new BlurMaskFilter(borderRadius * 1.25f, BlurMaskFilter.Blur.Normal))
+                using (var blurFilter = new BlurMaskFilter(shadowRadius * 1.25f, BlurMaskFilter.Blur.Normal))
                 using (var shadowRect = new RectF(
-                    borderRadius * 2 + shadowOffsetX,
-                    borderRadius * 2 + shadowOffsetY,
-                    width - borderRadius * 2 + shadowOffsetX,
-                    height - borderRadius * 2 + shadowOffsetY))
+                    shadowRadius * 2 + shadowOffsetX,
+                    shadowRadius * 2 + shadowOffsetY,
+                    width - shadowRadius * 2 + shadowOffsetX,
+                    height - shadowRadius * 2 + shadowOffsetY))
                 {
-                    var cornerRadiusShadow = _convertToPixels(cornerRadius);
-                    var cornerRadiusShadow2 = _convertToPixels(cornerRadius);
-                    path.AddRoundRect(shadowRect, cornerRadiusShadow, cornerRadiusShadow2, direction);
+                    var radiusX = _convertToPixels(cornerRadius);
+                    var radiusY = _convertToPixels(cornerRadius);
+                    path.AddRoundRect(shadowRect, radiusX, radiusY, direction);
                     
                     if(_frame.BackgroundColor == Xamarin.Forms.Color.Transparent)
                     {
@@ -242,7 +242,7 @@ namespace garbeRex.Thyroid.Droid.Renderers
                 var startPointY = 0f;
                 var endPointX = 0f;
                 var endPointY = 0f;
-                var borderRadius = _convertToPixels(_frame.ShadowRadius);
+                var shadowRadius = _convertToPixels(_frame.ShadowRadius);
                 AColor primaryColor = _frame.BackgroundColor.ToAndroid();
                 AColor secondaryColor = _frame.SecondaryColor.ToAndroid();
                 var direction = _frame.GradientDirection;
@@ -253,34 +253,34 @@ namespace garbeRex.Thyroid.Droid.Renderers
                 {
                     case GradientDirection.LeftToRightDiagonal:
                         {
-                            startPointX = (borderRadius * 2);
-                            startPointY = (borderRadius * 2);
-                            endPointX = (width - borderRadius * 2);
-                            endPointY = (height - borderRadius * 2);
+                            startPointX = (shadowRadius * 2);
+                            startPointY = (shadowRadius * 2);
+                            endPointX = (width - shadowRadius * 2);
+                            endPointY = (height - shadowRadius * 2);
                             break;
                         }
                     case GradientDirection.RigthToLeftDiagonal:
                         {
-                            startPointX = (width - borderRadius * 2);
-                            startPointY = (borderRadius * 2);
-                            endPointX = (borderRadius * 2);
-                            endPointY = (height - borderRadius * 2);
+                            startPointX = (width - shadowRadius * 2);
+                            startPointY = (shadowRadius * 2);
+                            endPointX = (shadowRadius * 2);
+                            endPointY = (height - shadowRadius * 2);
                             break;
                         }
                     case GradientDirection.Horizontal:
                         {
-                            startPointX = (borderRadius * 2);
-                            startPointY =  (height - borderRadius * 2)/2;
-                            endPointX = (width - borderRadius * 2);
-                            endPointY = (height - borderRadius * 2)/2;
+                            startPointX = (shadowRadius * 2);
+                            startPointY =  (height - shadowRadius * 2)/2;
+                            endPointX = (width - shadowRadius * 2);
+                            endPointY = (height - shadowRadius * 2)/2;
                             break;
                         }
                     case GradientDirection.Vertical:
                         {
-                            startPointX = (height - borderRadius * 2)/2;
-                            startPointY = (borderRadius * 2);
-                            endPointX = (height - borderRadius * 2)/2;
-                            endPointY = (height - borderRadius * 2);
+                            startPointX = (height - shadowRadius * 2)/2;
+                            startPointY = (shadowRadius * 2);
+                            endPointX = (height - shadowRadius * 2)/2;
+                            endPointY = (height - shadowRadius * 2);
                             break;
                         }
                 }
@@ -289,7 +289,7 @@ namespace garbeRex.Thyroid.Droid.Renderers
 
                     using (var backgroundPaint = new Paint() { AntiAlias = true })
                     using (var path = new Path())
-                    using (var direction_path = Path.Direction.Cw)
+                    using (var pathDirection = Path.Direction.Cw)
                     using (var style = Paint.Style.Fill)
                     using (var shader = new LinearGradient(
                         startPointX,
@@ -300,10 +300,10 @@ namespace garbeRex.Thyroid.Droid.Renderers
                         secondaryColor,
                         Shader.TileMode.Clamp))
                     using (var backgroundRect = new RectF(
-                        borderRadius * 2,
-                        borderRadius * 2,
-                        width - borderRadius * 2,
-                        height - borderRadius * 2))
+                        shadowRadius * 2,
+                        shadowRadius * 2,
+                        width - shadowRadius * 2,
+                        height - shadowRadius * 2))
                     {
                         // The gradient is applied only when SecondaryColor is set; otherwise the
                         // fill is the plain background color.
@@ -316,10 +316,10 @@ namespace garbeRex.Thyroid.Droid.Renderers
                             backgroundPaint.Color = primaryColor;
                             backgroundPaint.SetShader(shader);
                         }
-                        var cornerRadius1 = _convertToPixels(cornerRadius);
-                        var cornerRadius2 = _convertToPixels(cornerRadius);
+                        var radiusX = _convertToPixels(cornerRadius);
+                        var radiusY = _convertToPixels(cornerRadius);
 
-                        path.AddRoundRect(backgroundRect, cornerRadius1, cornerRadius2, direction_path);
+                        path.AddRoundRect(backgroundRect, radiusX, radiusY, pathDirection);
                         backgroundPaint.SetStyle(style);
                         canvas.DrawPath(path, backgroundPaint);
                     }
@@ -327,8 +327,8 @@ namespace garbeRex.Thyroid.Droid.Renderers
             
             private void DrawOutline(Canvas canvas, int width, int height, float cornerRadius)
             {
-                var borderRadius = _convertToPixels(_frame.ShadowRadius);
-                var borderDiff = _convertToPixels(_frame.BorderThickness);
+                var shadowRadius = _convertToPixels(_frame.ShadowRadius);
+                var borderWidth = _convertToPixels(_frame.BorderThickness);
                 var outlinePaint = new Paint()
                 {
                     AntiAlias = true
@@ -338,20 +338,20 @@ namespace garbeRex.Thyroid.Droid.Renderers
                 using (var direction = Path.Direction.Cw)
                 using (var style = Paint.Style.Stroke)
                 using (var backgroundRect = new RectF(
-                    borderRadius * 2,
-                    borderRadius * 2,
-                    width - borderRadius * 2,
-                    height - borderRadius * 2))
+                    shadowRadius * 2,
+                    shadowRadius * 2,
+                    width - shadowRadius * 2,
+                    height - shadowRadius * 2))
                 {
-                    var cornerRadius1 = _convertToPixels(cornerRadius);
-                    var cornerRadius2 = _convertToPixels(cornerRadius);
-                    path.AddRoundRect(backgroundRect, cornerRadius1, cornerRadius2, direction);
+                    var radiusX = _convertToPixels(cornerRadius);
+                    var radiusY = _convertToPixels(cornerRadius);
+                    path.AddRoundRect(backgroundRect, radiusX, radiusY, direction);
                     // The arc is centered vertically in the canvas at its right edge. Its box is
                     // as wide as it is tall and inset by 2.5 border thicknesses plus two shadow
                     // radii.
                     if (_frame.HasSemiCircle)
                     {
-                        var offset = _convertToPixels(_frame.BorderThickness * 2.5 ) + borderRadius*2 ;
+                        var offset = _convertToPixels(_frame.BorderThickness * 2.5 ) + shadowRadius*2 ;
                         var canvasHeight = canvas.Height - 2 * offset;
                         using (var semiCircleRect = new RectF(canvas.Width - canvasHeight - offset, offset, canvas.Width - offset, canvas.Height - offset))
                         {
@@ -360,7 +360,7 @@ namespace garbeRex.Thyroid.Droid.Renderers
                             path.AddArc(semiCircleRect, -90, 180);
                         }
                     }
-                    outlinePaint.StrokeWidth = borderDiff;
+                    outlinePaint.StrokeWidth = borderWidth;
                     outlinePaint.SetStyle(style);
                     outlinePaint.Color = _frame.BorderColor.ToAndroid();
                     canvas.DrawPath(path, outlinePaint);

@@ -26,9 +26,9 @@ namespace garbeRex.Thyroid.Droid.Services
     {
         internal string FileToPrint { get; set; }
 
-        internal CustomPrintDocumentAdapter(string fileDesc)
+        internal CustomPrintDocumentAdapter(string filePath)
         {
-            this.FileToPrint = fileDesc;
+            this.FileToPrint = filePath;
         }      
         /// <summary>
         /// Reports a single document of unknown page count; the file is passed through without
