@@ -211,8 +211,8 @@ namespace garbeRex.Thyroid.Helpers
                 // Scale factors are taken against the inset area, the box the image is drawn in.
                 // For example, a 1200x800 image in a 511x700 box gives ratio ≈ 2.35 and ratio2 ≈
                 // 1.14. Width wins, so it is drawn 511 wide and 800/2.35 ≈ 341 high.
-                float ratio = (float)(((double)image.Width) / ((double)pageWidth));
-                float ratio2 = (float)(((double)image.Height) / ((double)pageHeight));
+                float ratio = image.Width / pageWidth;
+                float ratio2 = image.Height / pageHeight;
 
                 // The dimension that overflows more decides the scale, which keeps the aspect
                 // ratio. Images that already fit are drawn at their native size.
@@ -229,10 +229,10 @@ namespace garbeRex.Thyroid.Helpers
             }
 
             //Calculate image location
-            float x = ((pageWidth - width)) / 2 + 2;
+            float x = (pageWidth - width) / 2 + 2;
             // The image is centred in the free area below the title, offset by the 2 point inset.
             // If the image is smaller than the box, the margins on both sides are equal.
-            float y = (((pageHeight) - (height)) / 2) + _currentY + 2;
+            float y = (pageHeight - height) / 2 + _currentY + 2;
 
             //Draw loaded image on the PDF page
             page.Graphics.DrawImage(image, x, y, width, height);
@@ -630,16 +630,16 @@ namespace garbeRex.Thyroid.Helpers
             ApplyPdfGridCellFormatBold(grid.Rows[0].Cells[0]);
             grid.Rows[0].Cells[0].Value = nodule.Topography?.Name;
 
-            var topographyResource = new TopographyToStringConverter();
+            var topographyConverter = new TopographyToStringConverter();
             // The converter maps the topography to an asset file name, which is appended to the
             // resource prefix below. No topography gives no file name, and then no picture: the
             // cell stays empty, as on the exam page.
-            object image = topographyResource.Convert(nodule.Topography, typeof(string), null, null);
+            object imageFileName = topographyConverter.Convert(nodule.Topography, typeof(string), null, null);
 
-            PdfBitmap noduleTopographyImage = image == null ? null : new PdfBitmap(IntrospectionExtensions
+            PdfBitmap noduleTopographyImage = imageFileName == null ? null : new PdfBitmap(IntrospectionExtensions
                 .GetTypeInfo(typeof(App))
                 .Assembly
-                .GetManifestResourceStream($"garbeRex.Thyroid.Assets.{image}"));
+                .GetManifestResourceStream($"garbeRex.Thyroid.Assets.{imageFileName}"));
 
             // Row 0 is 50 points high to hold the 40 point picture cell plus its 4 point top
             // padding.
@@ -787,7 +787,7 @@ namespace garbeRex.Thyroid.Helpers
         }
 
         /// <summary>
-        /// Draws every nodule with NoduleSide 0 in the left column, one grid after another, letting
+        /// Draws every nodule with NoduleSide Right in the left column, one grid after another, letting
         /// grids run onto new pages. Frame pieces are collected first and drawn after all grids,
         /// because a grid can add pages and the frames refer to page indices.
         /// </summary>
@@ -811,7 +811,7 @@ namespace garbeRex.Thyroid.Helpers
             // With no nodules on this side, only the title and its stubs are drawn, and _left
             // holds the title's bottom.
             _left = new Tuple<int, float>(0, y);
-            IEnumerable<EchographyNodule> nodules = _echography.Nodules.Where(n => n.NoduleSide == 0);
+            IEnumerable<EchographyNodule> nodules = _echography.Nodules.Where(n => n.NoduleSide == (int)Models.NoduleSide.Right);
 
 
 
@@ -844,7 +844,7 @@ namespace garbeRex.Thyroid.Helpers
                 // The topography pictures are removed after the real draw, so the measuring draws
                 // in GetGridHeight and GetGridHeightOnNewPage that follow render without them.
                 grid.Rows[0].Cells[1].Style.BackgroundImage = null;
-                ((grid.Rows[0].Cells[1].Value as PdfGrid).Rows[0].Cells[0]).Style.BackgroundImage = null;
+                (grid.Rows[0].Cells[1].Value as PdfGrid).Rows[0].Cells[0].Style.BackgroundImage = null;
 
                 int pageIndex = _pdfDocument.Pages.IndexOf(page);
 
@@ -945,7 +945,7 @@ namespace garbeRex.Thyroid.Helpers
         }
 
         /// <summary>
-        /// Same layout as AddRightLobeNodules, for nodules with NoduleSide 1 in the right column,
+        /// Same layout as AddRightLobeNodules, for nodules with NoduleSide Left in the right column,
         /// recording into _right.
         /// </summary>
         private void AddLeftLobeNodules()
@@ -964,7 +964,7 @@ namespace garbeRex.Thyroid.Helpers
             float y = startResult.Bounds.Bottom;
             _right = new Tuple<int, float>(0, y);
 
-            IEnumerable<EchographyNodule> nodules = _echography.Nodules.Where(n => n.NoduleSide == 1);
+            IEnumerable<EchographyNodule> nodules = _echography.Nodules.Where(n => n.NoduleSide == (int)Models.NoduleSide.Left);
 
             List<PdfGrid> grids = new List<PdfGrid>();
 
@@ -991,7 +991,7 @@ namespace garbeRex.Thyroid.Helpers
 
                 // Pictures are cleared before the measuring draws, as on the right side.
                 grid.Rows[0].Cells[1].Style.BackgroundImage = null;
-                ((grid.Rows[0].Cells[1].Value as PdfGrid).Rows[0].Cells[0]).Style.BackgroundImage = null;
+                (grid.Rows[0].Cells[1].Value as PdfGrid).Rows[0].Cells[0].Style.BackgroundImage = null;
 
                 int pageIndex = _pdfDocument.Pages.IndexOf(page);
 

@@ -76,20 +76,19 @@ namespace garbeRex.Thyroid.Services.PdfBuilder
         }
 
         /// <summary>
-        /// Mirrors ToLeftLobeInfo with the right-side fields; the local variable name is shared but
-        /// holds the right lobe.
+        /// Mirrors ToLeftLobeInfo with the right-side fields.
         /// </summary>
         private LobeInfo ToRightLobeInfo(Echography echography)
         {
-            LobeInfo leftLobeInfo = CreateGenericLobeInfo();
-            leftLobeInfo.Echodensity = echography.RightEchoDensity?.Name;
-            leftLobeInfo.Echostructure = echography.RightEchoStructure?.Name;
-            leftLobeInfo.Length = echography.RightLobeLength.ToString();
-            leftLobeInfo.Width = echography.RightLobeWidth.ToString();
-            leftLobeInfo.Thickness = echography.RightThickness.ToString();
-            leftLobeInfo.ColorDoppler = echography.RightEchoDopplerColor?.Name;
-            leftLobeInfo.PowerDoppler = echography.RightEchoPowerDoppler?.Name;
-            return leftLobeInfo;
+            LobeInfo rightLobeInfo = CreateGenericLobeInfo();
+            rightLobeInfo.Echodensity = echography.RightEchoDensity?.Name;
+            rightLobeInfo.Echostructure = echography.RightEchoStructure?.Name;
+            rightLobeInfo.Length = echography.RightLobeLength.ToString();
+            rightLobeInfo.Width = echography.RightLobeWidth.ToString();
+            rightLobeInfo.Thickness = echography.RightThickness.ToString();
+            rightLobeInfo.ColorDoppler = echography.RightEchoDopplerColor?.Name;
+            rightLobeInfo.PowerDoppler = echography.RightEchoPowerDoppler?.Name;
+            return rightLobeInfo;
         }
 
         /// <summary>
