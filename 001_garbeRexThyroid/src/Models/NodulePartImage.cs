@@ -36,13 +36,13 @@ namespace garbeRex.Thyroid.Models
         /// </summary>
         public static readonly BindableProperty SideProperty =
         BindableProperty.Create(nameof(SideProperty), typeof(NoduleSide), typeof(NodulePartImage),
-            NoduleSide.Right, BindingMode.OneWay, null, null, null, null, null);
+            NoduleSide.Right, BindingMode.OneWay);
 
         /// <summary>
         /// Bindable nodule number
         /// </summary>
         public static readonly BindableProperty NumberProperty =
         BindableProperty.Create(nameof(NumberProperty), typeof(int), typeof(NodulePartImage),
-            0, BindingMode.OneWay, null, null, null, null, null);
+            0, BindingMode.OneWay);
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
@@ -45,13 +46,11 @@ namespace garbeRex.Thyroid.Services
         {
             // A request that exceeds 20 seconds is cancelled and surfaces as
             // OperationCanceledException, which the retry path handles.
-            var httpClient = new HttpClient()
+            return new HttpClient()
             {
                 BaseAddress = new Uri(Configs.AppConfig.API_URL),
                 Timeout = TimeSpan.FromSeconds(20),
             };
-
-            return httpClient;
         }
 
         public async Task<ApiResponse<ComboData>> GetComboDataAsync(string currentCulture)
@@ -161,7 +160,7 @@ namespace garbeRex.Thyroid.Services
                             SuccessValue = echographyScore,
                         };
                     }
-                    else if ((int)httpResponseMessage.StatusCode == 401 && retryCount < MAX_RETRIES)
+                    else if (httpResponseMessage.StatusCode == HttpStatusCode.Unauthorized && retryCount < MAX_RETRIES)
                     {
                         // A 401 tries one refresh while attempts are left; if the refresh fails, or
                         // none are left, the method falls through to logging and returns a failure.
@@ -245,9 +244,7 @@ namespace garbeRex.Thyroid.Services
                 {
                     var responseContent = await httpResponseMessage.Content.ReadAsStringAsync();
 
-                    var newToken = await JsonUtils.DeserializeAsync<Token>(responseContent);
-
-                    return newToken;
+                    return await JsonUtils.DeserializeAsync<Token>(responseContent);
                 }
                 else
                 {

@@ -77,16 +77,16 @@ namespace garbeRex.Thyroid.Services
         /// </summary>
         public Task StoreAuthorizationTokenAsync(Token token)
         {
-            // Despite the variable name, this is only JSON serialization with no encryption, so
-            // the token is readable wherever the properties file is.
-            var encryptedToken = JsonConvert.SerializeObject(token);
+            // This is only JSON serialization with no encryption, so the token is readable
+            // wherever the properties file is.
+            var serializedToken = JsonConvert.SerializeObject(token);
             if (Application.Current.Properties.ContainsKey(AUTHORIZATION_TOKEN_KEY))
             {
-                Application.Current.Properties[AUTHORIZATION_TOKEN_KEY] = encryptedToken;
+                Application.Current.Properties[AUTHORIZATION_TOKEN_KEY] = serializedToken;
             }
             else
             {
-                Application.Current.Properties.Add(AUTHORIZATION_TOKEN_KEY, encryptedToken);
+                Application.Current.Properties.Add(AUTHORIZATION_TOKEN_KEY, serializedToken);
             }
 
             return Application.Current.SavePropertiesAsync();

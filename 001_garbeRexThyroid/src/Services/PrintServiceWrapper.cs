@@ -12,9 +12,7 @@ namespace garbeRex.Thyroid.Services
         public void Print(string filePath)
         {
 #pragma warning disable CS0618 // Type or member is obsolete
-#pragma warning disable CS0618 // Type or member is obsolete
             var printService = DependencyService.Get<IPrintService>();
-#pragma warning restore CS0618 // Type or member is obsolete
 #pragma warning restore CS0618 // Type or member is obsolete
 
             printService.Print(filePath);

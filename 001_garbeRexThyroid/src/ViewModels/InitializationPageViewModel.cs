@@ -83,7 +83,7 @@ namespace garbeRex.Thyroid.ViewModels
             IApplicationStore applicationStore = TinyIoCContainer.Current.Resolve<IApplicationStore>();
             string appVersion = applicationStore.GetAppVersion();
 
-            string currentAppVersion = "1.3";
+            string currentAppVersion = Configs.AppConfig.APP_VERSION;
 
             // Any difference, including no stored version yet, deletes the whole database file and
             // creates an empty one.
@@ -166,7 +166,7 @@ namespace garbeRex.Thyroid.ViewModels
             IApplicationStore applicationStore = TinyIoCContainer.Current.Resolve<IApplicationStore>();
             string appVersion = applicationStore.GetAppVersion();
 
-            string currentAppVersion = "1.3";
+            string currentAppVersion = Configs.AppConfig.APP_VERSION;
 
             if (appVersion != currentAppVersion)
             {

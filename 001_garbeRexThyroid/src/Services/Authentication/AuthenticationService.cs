@@ -35,9 +35,7 @@ namespace garbeRex.Thyroid.Services.Authentication
         {
             IDictionary<string, string> keyValuePairs = CreateTokenRequestNameValueCollection(username, password);
 
-            var authenticationResponse = await InternalLoginAsync(0, keyValuePairs);
-
-            return authenticationResponse;
+            return await InternalLoginAsync(0, keyValuePairs);
         }
 
         /// <summary>
