@@ -153,8 +153,6 @@ namespace garbeRex.Thyroid.ViewModels
                 return _nextCommand ??
                     (_nextCommand = new AsyncTapCommand(async () =>
                     {
-                        // The 1000 passed to AsyncTapCommand sets how it handles repeated taps of
-                        // the Next button.
                         await UpdateEchographyAndNavigateToNextPageAsync();
                     }, 1000));
             }

@@ -300,8 +300,7 @@ namespace garbeRex.Thyroid.ViewModels
         }
 
         /// <summary>
-        /// Created once on first use. The 1000 passed to AsyncTapCommand is a fixed argument for
-        /// every command on these pages.
+        /// Created once on first use.
         /// </summary>
         public AsyncTapCommand NextCommand =>
                    this._nextCommand ??
@@ -322,10 +321,10 @@ namespace garbeRex.Thyroid.ViewModels
             _echography.Patient = Patient;
             _echography.EchographyDate = EchographyDate;
             // Empty fields are stored as 0, which InitializeAsync reads back as "not entered".
-            _echography.Weight = Weight.HasValue ? (decimal)Weight : default(decimal);
-            _echography.Height = Height.HasValue ? (decimal)Height : default(decimal);
-            _echography.Waist = Waist.HasValue ? (decimal)Waist : default(decimal);
-            _echography.Imc = Imc.HasValue ? (decimal)Imc : default(decimal);
+            _echography.Weight = Weight.GetValueOrDefault();
+            _echography.Height = Height.GetValueOrDefault();
+            _echography.Waist = Waist.GetValueOrDefault();
+            _echography.Imc = Imc.GetValueOrDefault();
 
             _echography.PersonalPatologicHistoryText = PatologicHistoryDescription;
             // 0 stands for "nothing selected".

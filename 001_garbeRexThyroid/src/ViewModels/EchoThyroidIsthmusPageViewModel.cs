@@ -92,13 +92,9 @@ namespace garbeRex.Thyroid.ViewModels
 
             // When the stored id matches no entry, such as 0 for none chosen, the selection stays
             // null.
-            IsthmusPatologicSelectedItem = IsthmusPatologics.FirstOrDefault(ips => ips.Id == _echography.IsthmusPatologicId); ;
+            IsthmusPatologicSelectedItem = IsthmusPatologics.FirstOrDefault(ips => ips.Id == _echography.IsthmusPatologicId);
         }
 
-        /// <summary>
-        /// The 1000 passed to the command is kept the same on every navigation command in these
-        /// view models.
-        /// </summary>
         public AsyncTapCommand NextCommand => _nextCommand ?? (_nextCommand = new AsyncTapCommand(async () => { await NavigateToNextPageAsync(); }, 1000));
 
         private async Task NavigateToNextPageAsync()

@@ -204,10 +204,10 @@ namespace garbeRex.Thyroid.ViewModels
                 Echography.PdfName = SavePdf($"Echography_{Echography.Id}.pdf", pdfStream);
                 await _databaseRepository.UpdateEchographyAsync(Echography);
 
-                var pdfBytes = new MemoryStream();
+                var pdfCopy = new MemoryStream();
                 pdfStream.Position = 0;
-                pdfStream.CopyTo(pdfBytes);
-                return pdfBytes.ToArray();
+                pdfStream.CopyTo(pdfCopy);
+                return pdfCopy.ToArray();
             }
         }
 

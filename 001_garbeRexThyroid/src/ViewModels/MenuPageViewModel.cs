@@ -9,7 +9,7 @@ using TinyIoC;
 namespace garbeRex.Thyroid.ViewModels
 {
     /// <summary>
-    /// Menu page commands; these take the method group directly instead of wrapping it in a lambda.
+    /// Menu page commands.
     /// </summary>
     public class MenuPageViewModel: ViewModelBase
     {

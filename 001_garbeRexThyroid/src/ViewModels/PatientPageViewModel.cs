@@ -220,8 +220,8 @@ namespace garbeRex.Thyroid.ViewModels
             {
                 // A new patient defaults to 1 January of the year twenty years back, e.g. 1
                 // January 2005 when now is in 2025.
-                DateTime now = _dateTimeProvider.Now.AddYears(-20);
-                BirthDate = new DateTime(now.Year, 1, 1);
+                DateTime twentyYearsAgo = _dateTimeProvider.Now.AddYears(-20);
+                BirthDate = new DateTime(twentyYearsAgo.Year, 1, 1);
 
                 return Task.CompletedTask;
             }

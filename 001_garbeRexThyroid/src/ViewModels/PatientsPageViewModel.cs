@@ -99,12 +99,11 @@ namespace garbeRex.Thyroid.ViewModels
 
             // Both sides are upper-cased with the invariant culture so the match ignores case,
             // e.g. "ion" finds "Ionescu".
-            string tempFilter = _filter.ToUpperInvariant();
-            var filteredPatient = _allPatients.Where(p =>
-                (p.FirstName != null && p.FirstName.ToUpperInvariant().Contains(tempFilter)) ||
-                (p.LastName != null && p.LastName.ToUpperInvariant().Contains(tempFilter)) ||
-                (p.PhoneNumber != null && p.PhoneNumber.ToUpperInvariant().Contains(tempFilter))).ToList();
-            Patients = filteredPatient;
+            string upperFilter = _filter.ToUpperInvariant();
+            Patients = _allPatients.Where(p =>
+                (p.FirstName != null && p.FirstName.ToUpperInvariant().Contains(upperFilter)) ||
+                (p.LastName != null && p.LastName.ToUpperInvariant().Contains(upperFilter)) ||
+                (p.PhoneNumber != null && p.PhoneNumber.ToUpperInvariant().Contains(upperFilter))).ToList();
         }
 
         public void ChangeAddButtonVisibility()
