@@ -136,8 +136,8 @@ namespace garbeRex.Thyroid.Controls
 
                 // 18 matches the entry font size in the LightEntry style, so the hint grows back
                 // to the size of typed text.
-                var anim2 = new Animation(d => MyLabelCtrl.FontSize = d, MyLabelCtrl.FontSize, 18);
-                MyLabelCtrl.Animate("grow", anim2, 24, 150u);
+                var anim = new Animation(d => MyLabelCtrl.FontSize = d, MyLabelCtrl.FontSize, 18);
+                MyLabelCtrl.Animate("grow", anim, 24, 150u);
             }
         }
 

@@ -23,51 +23,49 @@ namespace garbeRex.Thyroid.Converters
                 return null;
             }
 
-            // The Ids are not contiguous; 206 is absent, and the cases are not in numeric order
-            // (201 and 202 are swapped relative to the file names). 199 to 205 give "r_" files,
-            // 207 to 213 give "l_" files.
+            // The right lobe's topographies give "r_" files, the left lobe's "l_" files.
             switch (((Topography)value).Id)
             {
-                case 199:
+                case TopographyData.Latero_superior_UOQ_dreapta:
                     return "r_uoq.png";
 
-                case 200:
+                case TopographyData.Latero_mijlociu_MOQ_dreapta:
                     return "r_moq.png";
 
-                case 202:
+                case TopographyData.Mediano_superior_UIQ_dreapta:
                     return "r_uiq.png";
 
-                case 201:
+                case TopographyData.Latero_inferior_LOQ_dreapta:
                     return "r_loq.png";
 
-                case 203:
+                case TopographyData.Mediano_mijlociu_MIQ_dreapta:
                     return "r_miq.png";
 
-                case 204:
+                case TopographyData.Mediano_inferior_LIQ_dreapta:
                     return "r_liq.png";
 
-                case 205:
+                case TopographyData.Istm_dreapta:
                     return "r_istm.png";
 
-                case 207:
+                case TopographyData.Latero_superior_UOQ_stanga:
                     return "l_uoq.png";
 
-                case 208:
+                case TopographyData.Latero_mijlociu_MOQ_stanga:
                     return "l_moq.png";
 
-                case 210:
+                case TopographyData.Mediano_superior_UIQ_stanga:
                     return "l_uiq.png";
 
-                case 209:
+                case TopographyData.Latero_inferior_LOQ_stanga:
                     return "l_loq.png";
 
-                case 211:
+                case TopographyData.Mediano_mijlociu_MIQ_stanga:
                     return "l_miq.png";
 
-                case 212:
+                case TopographyData.Mediano_inferior_LIQ_stanga:
                     return "l_liq.png";
 
-                case 213:
+                case TopographyData.Istm_stanga:
                     return "l_istm.png";
                 default:
                     // An unknown Id yields null, so no image is shown rather than an error.
@@ -104,48 +102,48 @@ namespace garbeRex.Thyroid.Converters
 
             switch (((Topography)value).Id)
             {
-                case 199:
+                case TopographyData.Latero_superior_UOQ_dreapta:
                     // The resource name must match the embedded file's full manifest name. A wrong
                     // name gives no compile error, only a missing image at runtime.
                     return ImageSource.FromResource("garbeRex.Thyroid.Assets.r_uoq.png", typeof(App).GetTypeInfo().Assembly);
 
-                case 200:
+                case TopographyData.Latero_mijlociu_MOQ_dreapta:
                     return ImageSource.FromResource("garbeRex.Thyroid.Assets.r_moq.png", typeof(App).GetTypeInfo().Assembly);
 
-                case 202:
+                case TopographyData.Mediano_superior_UIQ_dreapta:
                     return ImageSource.FromResource("garbeRex.Thyroid.Assets.r_uiq.png", typeof(App).GetTypeInfo().Assembly);
 
-                case 201:
+                case TopographyData.Latero_inferior_LOQ_dreapta:
                     return ImageSource.FromResource("garbeRex.Thyroid.Assets.r_loq.png", typeof(App).GetTypeInfo().Assembly);
 
-                case 203:
+                case TopographyData.Mediano_mijlociu_MIQ_dreapta:
                     return ImageSource.FromResource("garbeRex.Thyroid.Assets.r_miq.png", typeof(App).GetTypeInfo().Assembly);
 
-                case 204:
+                case TopographyData.Mediano_inferior_LIQ_dreapta:
                     return ImageSource.FromResource("garbeRex.Thyroid.Assets.r_liq.png", typeof(App).GetTypeInfo().Assembly);
 
-                case 205:
+                case TopographyData.Istm_dreapta:
                     return ImageSource.FromResource("garbeRex.Thyroid.Assets.r_istm.png", typeof(App).GetTypeInfo().Assembly);
 
-                case 207:
+                case TopographyData.Latero_superior_UOQ_stanga:
                     return ImageSource.FromResource("garbeRex.Thyroid.Assets.l_uoq.png", typeof(App).GetTypeInfo().Assembly);
 
-                case 208:
+                case TopographyData.Latero_mijlociu_MOQ_stanga:
                     return ImageSource.FromResource("garbeRex.Thyroid.Assets.l_moq.png", typeof(App).GetTypeInfo().Assembly);
 
-                case 210:
+                case TopographyData.Mediano_superior_UIQ_stanga:
                     return ImageSource.FromResource("garbeRex.Thyroid.Assets.l_uiq.png", typeof(App).GetTypeInfo().Assembly);
 
-                case 209:
+                case TopographyData.Latero_inferior_LOQ_stanga:
                     return ImageSource.FromResource("garbeRex.Thyroid.Assets.l_loq.png", typeof(App).GetTypeInfo().Assembly);
 
-                case 211:
+                case TopographyData.Mediano_mijlociu_MIQ_stanga:
                     return ImageSource.FromResource("garbeRex.Thyroid.Assets.l_miq.png", typeof(App).GetTypeInfo().Assembly);
 
-                case 212:
+                case TopographyData.Mediano_inferior_LIQ_stanga:
                     return ImageSource.FromResource("garbeRex.Thyroid.Assets.l_liq.png", typeof(App).GetTypeInfo().Assembly);
 
-                case 213:
+                case TopographyData.Istm_stanga:
                     return ImageSource.FromResource("garbeRex.Thyroid.Assets.l_istm.png", typeof(App).GetTypeInfo().Assembly);
                 default:
                     // An unknown Id yields null, so no image is shown.

@@ -17,7 +17,7 @@ namespace garbeRex.Thyroid.Views
 
         #region Constructor
         /// <summary>
-        /// Initializes a new instance of the <see cref="T:garbeRex.Thyroid.Views.PdfPage" /> class.
+        /// Initializes a new instance of the <see cref="PdfPage" /> class.
         /// </summary>
         public PdfPage()
         {
